@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AutoPrefabReplacer : MonoBehaviour {
+    public GameObject prefab;
+	
+	void Awake () {
+        GameObject newVersion = Instantiate(prefab, transform.position, transform.rotation) as GameObject;
+		if (transform.parent){
+            newVersion.transform.parent = transform.parent;
+		}
+		Destroy(gameObject);		
+	}
+}

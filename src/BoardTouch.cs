@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class BoardTouch
+{
+	/// <summary>
+	/// Finds the chain-starting candy nearest to a press, and ends the chain on release.
+	/// </summary>
+	public static void ManualUpdate ()
+	{
+		if (Input.GetMouseButtonDown (0)) {
+			Vector3 mouse = new Vector3 (Camera.main.ScreenToWorldPoint (Input.mousePosition).x,
+                      Camera.main.ScreenToWorldPoint (Input.mousePosition).y,
+                      Camera.main.ScreenToWorldPoint (Input.mousePosition).z);
+			
+			Cell nearestTarget = null;
+			float minDistance = float.MaxValue;
+			
+			Cell targetCell = null;
+			Cell[,] c = The.gameLogic.cells;
+
+			int sw = c.GetLength (0);
+            int sh = c.GetLength (1);
+			for (int i = 0; i < sw; i++) {
+				for (int j = 0; j < sh; j++) {
+					targetCell = c[i,j];
+				
+					// Only candies that can start a chain are candidates, so empty cells are
+					// skipped.
+					if (targetCell.candy != null && Chain.CanStartChain(targetCell.candy))
+					{
+						Vector3 coord = The.gameLogic.CandiesHolder.TransformPoint(targetCell.localPosition);
+						float distance = Vector2.Distance(coord, mouse);
+					
+						if (distance < minDistance)
+						{
+							minDistance = distance;
+							nearestTarget = targetCell;
+						}
+					}
+				}
+			}
+			
+			// nearestTarget is always set when minDistance is below 0.65, so a press further away
+			// than that starts nothing.
+			if (minDistance < 0.65f) {
+				nearestTarget.candy.GetComponent <CandyObjectTouch>().OnMouseDown();
+			}
+		}
+		
+		if (Input.GetMouseButtonUp(0)){
+			// Runs on every release, even when no chain was started.
+			Chain.Finish();
+		}
+	}
+}

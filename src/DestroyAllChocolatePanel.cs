@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Goal panel counting remaining chocolate; labels turn colorZero once the count reaches zero or
+/// below.
+/// </summary>
+public class DestroyAllChocolatePanel : TargetItem
+{
+    [SerializeField]
+    public UILabel leftChockolate;
+    private void Awake()
+    {
+        icon.spriteName = GameLogic.GetSpriteCell(CellKind.Chocolate, ColorKind.Random);
+    }
+
+    public override void SetNewCount()
+    {
+        newCount = The.gameLogic.TotalNoOfChocolate;
+    }
+
+    public override void SyncLabels()
+    {
+        if (leftChockolate != null)
+        {
+            leftChockolate.text = string.Format(Localization.Get("ChockolateLeft"), currentCount);
+            if (currentCount <= 0)
+            {
+                leftChockolate.color = colorZero;
+            }
+            else
+            {
+                leftChockolate.color = colorMany;
+            }
+        }
+        if (count != null)
+        {
+            count.text = currentCount.ToString();
+            if (currentCount <= 0)
+            {
+                count.color = colorZero;
+            }
+            else
+            {
+                count.color = colorMany;
+            }
+        }
+    }
+}
