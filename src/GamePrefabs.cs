@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+/// <summary>The prefabs the board and the editor build their objects from.</summary>
+public class GamePrefabs : MonoBehaviour
+{
+    public static GamePrefabs instance;
+    public Transform linePrefab;
+    public GameObject bonusEffect;
+    public GameObject[] harvest;
+    public Corners corners;
+    public GameObject cagePrefab;
+    public GameObject passable;
+    public GameObject notPassable;
+    public GameObject available;
+    public GameObject Collector;
+    public GameObject chocolate;
+    public GameObject[] playingObjectBackPrefab;
+
+    public GameObject GetPrefab(CellKind cellKind, bool forEditor) { throw new NotImplementedException(); }
+    public GameObject GetPrefab(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }
+    public Texture2D GetEditorTexture(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class LoseLevelPopup
+{
+    public static void ShowPopup(LostCondition lostCondition, Action afterLose) { throw new NotImplementedException(); }
+}

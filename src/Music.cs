@@ -1,0 +1,6 @@
+using System;
+
+public static class Music
+{
+    public static void Play(MusicTrackKind track, bool restart) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,4 @@
+/// <summary>One entry of the prefab library.</summary>
+public class PrefabConfig
+{
+}

@@ -1,0 +1,5 @@
+public static class RubySetup
+{
+    public static int AddMovesCount = 5;
+    public static int AddTimeCount = 15;
+}

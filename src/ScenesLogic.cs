@@ -1,0 +1,6 @@
+using System;
+
+public class ScenesLogic
+{
+    public void QuitGame() { throw new NotImplementedException(); }
+}

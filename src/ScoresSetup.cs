@@ -1,0 +1,4 @@
+public static class ScoresSetup
+{
+    public static int AddBurnCountToCageForLine = 1;
+}

@@ -1,0 +1,4 @@
+public class Section
+{
+    public int numberOfRows;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public static class Server
+{
+    public static AbstractRequest WrapRequest(AbstractRequest request) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class WinLevelPopup
+{
+    public static void ShowPopup(Action onClose) { throw new NotImplementedException(); }
+}
