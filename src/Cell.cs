@@ -1,7 +1,10 @@
 using System;
 using UnityEngine;
 
-/// <summary>One cell of the running board, at cells[row, column].</summary>
+/// <summary>
+/// One cell of the running board, at cells[row, column]. Cells are one world unit apart,
+/// columns centred on 0 and rows going down.
+/// </summary>
 public class Cell
 {
     public int column;
@@ -13,18 +16,130 @@ public class Cell
     public Cell Down;
     public Vector3 localPosition;
 
-    public Cell(int column, int row) { throw new NotImplementedException(); }
+    public Cell(int column, int row)
+    {
+        this.column = column;
+        this.row = row;
+        cellConfig = The.level.GetCell(column, row);
+        localPosition = GetTargetPosition(column, row);
+    }
 
-    public static Vector3 GetTargetPosition(int column, int row) { throw new NotImplementedException(); }
-    public void FillNeighbours() { throw new NotImplementedException(); }
-    public CandyObject GetNeighbour(int dx, int dy) { throw new NotImplementedException(); }
-    public bool IsVisible() { throw new NotImplementedException(); }
-    public bool CanFill() { throw new NotImplementedException(); }
-    public bool CanMove() { throw new NotImplementedException(); }
-    public bool CanShuffle() { throw new NotImplementedException(); }
-    public void FillCandy(int? spawnOffset, ItemKind itemKind, ColorKind? color, bool animate, CellConfig cellConfig = null) { throw new NotImplementedException(); }
-    public void AddNormalCandy() { throw new NotImplementedException(); }
-    public BurnEffect GetBurnEffect() { throw new NotImplementedException(); }
-    public void OnNeighbourKilled() { throw new NotImplementedException(); }
-    public void ActivateKiller() { throw new NotImplementedException(); }
+    public static Vector3 GetTargetPosition(int column, int row)
+    {
+        return new Vector3(column - (The.level.numberOfColumns - 1) / 2f, -row, 0);
+    }
+
+    /// <summary>Down is the next available cell below; candies pass through passable holes.</summary>
+    public void FillNeighbours()
+    {
+        Down = null;
+        for (int r = row + 1; r < The.level.numberOfRows; r++)
+        {
+            Cell below = The.gameLogic.GetCell(column, r);
+            if (below.cellConfig.isAvalable)
+            {
+                Down = below;
+                return;
+            }
+            if (!below.cellConfig.isPassable)
+                return;
+        }
+    }
+
+    public CandyObject GetNeighbour(int dx, int dy)
+    {
+        Cell cell = The.gameLogic.GetCell(column + dx, row + dy);
+        return cell == null ? null : cell.candy;
+    }
+
+    public bool IsVisible()
+    {
+        return cellConfig.isAvalable && row >= The.gameLogic.minVisibleRow && row <= The.gameLogic.maxVisibleRow;
+    }
+
+    public bool CanFill()
+    {
+        return cellConfig.isAvalable && candy == null;
+    }
+
+    public bool CanMove()
+    {
+        return cellConfig.isAvalable;
+    }
+
+    public bool CanShuffle()
+    {
+        return candy != null && candy.CanShuffle();
+    }
+
+    /// <summary>Whether a candy can still reach this empty cell straight from above.</summary>
+    internal bool IsFedFromAbove()
+    {
+        if (IsGenerator)
+            return true;
+        for (int r = row - 1; r >= 0; r--)
+        {
+            Cell up = The.gameLogic.GetCell(column, r);
+            if (!up.cellConfig.isAvalable)
+            {
+                if (up.cellConfig.isPassable)
+                    continue;
+                return false;
+            }
+            if (up.candy != null)
+                return up.candy.CanMove();
+            if (up.IsGenerator)
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Puts a new candy of this kind into the cell; no colour (or Random) picks a random one. A
+    /// spawn offset starts it that many rows lower (-1: one row above) and slides it in.
+    /// </summary>
+    public void FillCandy(int? spawnOffset, ItemKind itemKind, ColorKind? color, bool animate, CellConfig cellConfig = null)
+    {
+        if (itemKind == ItemKind.None)
+            return;
+        BurnEffect effect = NormalCandy.GetEffect(itemKind);
+        ColorKind candyColor = color.HasValue && color.Value != ColorKind.Random
+            ? color.Value
+            : itemKind == ItemKind.Harvest ? The.gameLogic.GetRandomHarvestColor() : The.gameLogic.GetRandomColor();
+        GameObject prefab = PrefabLibrary.Get(effect != BurnEffect.None ? ItemKind.Normal : itemKind, candyColor);
+        CandyObject newCandy = The.gameLogic.AddChild(prefab, localPosition).GetComponent<CandyObject>();
+        newCandy.color = candyColor;
+        NormalCandy normalCandy = newCandy as NormalCandy;
+        if (normalCandy != null)
+            normalCandy.AddBurnEffect(effect);
+        newCandy.ManualStart(this);
+        if (spawnOffset.HasValue)
+        {
+            newCandy.transform.localPosition = GetTargetPosition(column, row + spawnOffset.Value);
+            newCandy.SetCell(this, null, false, animate);
+        }
+    }
+
+    public void AddNormalCandy()
+    {
+        FillCandy(null, ItemKind.Normal, null, false);
+    }
+
+    public BurnEffect GetBurnEffect()
+    {
+        return candy != null ? candy.GetBurnEffect() : BurnEffect.None;
+    }
+
+    public void OnNeighbourKilled()
+    {
+        if (candy != null)
+            candy.OnNeighbourKilled();
+    }
+
+    /// <summary>A killer booster burns the candy in this cell.</summary>
+    public void ActivateKiller()
+    {
+        if (candy != null && IsVisible())
+            candy.StartBurn(1, BurnKind.Direct, 1);
+    }
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 /// One cell of a level: whether it is on the board (isAvalable) or lets candies pass through
 /// (isPassable), what lies in it (cellKind) and the candy it starts with.
 /// </summary>
+[Serializable]
 public class CellConfig {
 	public bool isAvalable;
 	public bool isPassable;

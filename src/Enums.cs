@@ -44,23 +44,23 @@ public enum Campaign
 
 public enum CampaignColorKind { Default, Reversed, Shadow, Static }
 
-public enum SpecialEventType { SALE_POPUP, CHALLENGE, VIDEO_AD }
+public enum SpecialEventType { SALE_POPUP }
 
-public enum RewardType { RUBIES, LIVES }
+public enum RewardType { RUBIES }
 
-public enum PurchaseKind { None, Rubies100, Rubies500, Rubies1000 }
+public enum PurchaseKind { None }
 
-public enum AdType { None, Video, Rewarded }
+public enum AdType { None }
 
 public enum WealthType { RUBIES, LIVES }
 
-public enum TransactionType { SpendLife, Cheats, Reward, BuySpell }
+public enum TransactionType { SpendLife, Cheats, Reward }
 
 public enum MusicTrackKind { InGame }
 
 public enum PartnerKind { None }
 
-public enum LevelDifficultyCategory { None, Easy, Medium, Hard }
+public enum LevelDifficultyCategory { None }
 
 public enum BrushKind
 {

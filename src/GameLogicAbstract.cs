@@ -14,11 +14,30 @@ public abstract class GameLogicAbstract : MonoBehaviour
     public int startingRubies;
     public LevelConfigAbstract DevLevel;
 
-    public virtual void Awake() { throw new NotImplementedException(); }
-    public virtual void Win() { throw new NotImplementedException(); }
+    private int usedBoosters;
+
+    public virtual void Awake()
+    {
+        startingRubies = Wealth.Get(WealthType.RUBIES);
+    }
+
+    public virtual void Win()
+    {
+        Debug.Log("Win");
+    }
+
     public abstract void Lose(LostCondition lostCondition, Action afterLoseAction);
     public abstract void CastBooster(SpellKind spellKind);
-    protected virtual void OnBoosterUsed(SpellKind spellKind) { throw new NotImplementedException(); }
+
+    protected virtual void OnBoosterUsed(SpellKind spellKind)
+    {
+        usedBoosters++;
+    }
+
     public abstract bool CanPopupsPauseGame();
-    protected int UsedBoostersCount() { throw new NotImplementedException(); }
+
+    protected int UsedBoostersCount()
+    {
+        return usedBoosters;
+    }
 }

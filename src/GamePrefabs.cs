@@ -17,6 +17,11 @@ public class GamePrefabs : MonoBehaviour
     public GameObject chocolate;
     public GameObject[] playingObjectBackPrefab;
 
+    private void Awake()
+    {
+        instance = this;
+    }
+
     public GameObject GetPrefab(CellKind cellKind, bool forEditor) { throw new NotImplementedException(); }
     public GameObject GetPrefab(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }
     public Texture2D GetEditorTexture(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }

@@ -7,8 +7,17 @@ public class GlobalSetup
     public static bool developer;
     public static bool cheats;
     public static string deviceID;
-    public int levelOfStatistic;
+    public int levelOfStatistic = 2;
     public bool statisticEnabled;
 
-    public static void CheckProjectSettings() { throw new NotImplementedException(); }
+    /// <summary>Makes the global setup, the scene switcher and the device id where none is set yet.</summary>
+    public static void CheckProjectSettings()
+    {
+        if (The.setup == null)
+            The.setup = new GlobalSetup();
+        if (The.scenesLogic == null)
+            The.scenesLogic = new ScenesLogic();
+        if (string.IsNullOrEmpty(deviceID))
+            deviceID = Guid.NewGuid().ToString("N");
+    }
 }

@@ -1,11 +1,49 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// The UI root: a fixed UI height, centred on the screen, and short-lived texts shown over the
+/// board.
+/// </summary>
 public class GuiBase
 {
-    public static float GetUIRootWidth() { throw new NotImplementedException(); }
-    public static float GetUIRootHeight() { throw new NotImplementedException(); }
-    public static void SpawnBigText(string text, Action onFinish, float time) { throw new NotImplementedException(); }
-    public static void SpawnColoredText(Vector3 position, int scores, int colorIndex) { throw new NotImplementedException(); }
-    public static Vector3 FromUIPositionToWorld(Vector3 uiPosition) { throw new NotImplementedException(); }
+    private const float UIRootHeight = 1280f;
+
+    public static float GetUIRootWidth()
+    {
+        return UIRootHeight * Screen.width / Screen.height;
+    }
+
+    public static float GetUIRootHeight()
+    {
+        return UIRootHeight;
+    }
+
+    public static void SpawnBigText(string text, Action onFinish, float time)
+    {
+        SpawnText("BigText", text, time);
+        if (onFinish != null)
+            UIUtils.SetTimeout(onFinish, (int) (time * 1000), "BigTextFinish");
+    }
+
+    public static void SpawnColoredText(Vector3 position, int scores, int colorIndex)
+    {
+        GameObject text = SpawnText("ColoredText" + colorIndex, scores.ToString(), 1f);
+        text.transform.position = position;
+    }
+
+    public static Vector3 FromUIPositionToWorld(Vector3 uiPosition)
+    {
+        float pixelsPerUnit = Screen.height / UIRootHeight;
+        Vector3 screen = new Vector3(uiPosition.x * pixelsPerUnit + Screen.width / 2f, uiPosition.y * pixelsPerUnit + Screen.height / 2f, 0);
+        return Camera.main.ScreenToWorldPoint(screen);
+    }
+
+    private static GameObject SpawnText(string name, string text, float time)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<UILabel>().text = text;
+        UnityEngine.Object.Destroy(go, time);
+        return go;
+    }
 }

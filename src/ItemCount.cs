@@ -6,6 +6,7 @@ using UnityEngine;
 /// One goal entry: how many items of a kind and colour. A negative Count means "as many as the
 /// start board holds".
 /// </summary>
+[Serializable]
 public class ItemCount {
 	public ItemKind ItemKind;
 	public ColorKind Color;

@@ -6,6 +6,7 @@ using UnityEngine;
 /// Makes a generator cell drop Count items of a kind and colour, one every Interval new candies.
 /// Generated counts the items dropped so far in the running level and is not saved.
 /// </summary>
+[Serializable]
 public class ItemGeneratorConfig {
 	public ItemKind ItemKind;
 	public ColorKind ColorKind;

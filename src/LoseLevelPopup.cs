@@ -1,6 +1,9 @@
 using System;
 
-public class LoseLevelPopup
+public class LoseLevelPopup : IngamePopup
 {
-    public static void ShowPopup(LostCondition lostCondition, Action afterLose) { throw new NotImplementedException(); }
+    public static void ShowPopup(LostCondition lostCondition, Action afterLose)
+    {
+        Show("LoseLevelPopup", The.level.GetLostTargetText(lostCondition), Button("Continue", afterLose));
+    }
 }

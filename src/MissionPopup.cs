@@ -1,6 +1,10 @@
 using System;
 
-public class MissionPopup
+/// <summary>Shows the level's goal before play; its button starts the game.</summary>
+public class MissionPopup : IngamePopup
 {
-    public static void ShowPopup(LevelConfigAbstract level, Action onStart) { throw new NotImplementedException(); }
+    public static void ShowPopup(LevelConfigAbstract level, Action onStart)
+    {
+        Show("MissionPopup", level.GetFullTargetText(), Button("Play", onStart));
+    }
 }

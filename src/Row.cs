@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
 
 /// <summary>A row of the level grid: rows[row].cells[column].</summary>
+[Serializable]
 public class Row {
 	public List<CellConfig> cells;
 

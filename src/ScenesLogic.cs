@@ -1,6 +1,11 @@
-using System;
+using UnityEngine;
 
 public class ScenesLogic
 {
-    public void QuitGame() { throw new NotImplementedException(); }
+    /// <summary>Leaves the game: the game object and its board go away.</summary>
+    public void QuitGame()
+    {
+        if (The.gameLogic != null)
+            Object.Destroy(The.gameLogic.gameObject);
+    }
 }

@@ -1,6 +1,7 @@
-using System;
-
 public class ScorePanel
 {
-    public static void SetScore(UILabel label, int score, string format) { throw new NotImplementedException(); }
+    public static void SetScore(UILabel label, int score, string format)
+    {
+        label.text = string.Format(format, score);
+    }
 }

@@ -1,6 +1,8 @@
+using System;
 using Boomlagoon.JSON;
 
 /// <summary>One cell of a tutorial step: shown or darkened, and whether the player may move it.</summary>
+[Serializable]
 public class TutorialCell {
 	public bool isVisible;
 	public bool canMove;

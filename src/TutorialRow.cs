@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
 
+[Serializable]
 public class TutorialRow {
 	public List<TutorialCell> cells;
 

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
 
 /// <summary>One step of a level's tutorial: which cells are shown and movable, row by row.</summary>
+[Serializable]
 public class TutorialStep {
 	public List<TutorialRow> rows;
 

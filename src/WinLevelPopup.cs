@@ -1,6 +1,10 @@
 using System;
 
-public class WinLevelPopup
+public class WinLevelPopup : IngamePopup
 {
-    public static void ShowPopup(Action onClose) { throw new NotImplementedException(); }
+    public static void ShowPopup(Action onClose)
+    {
+        string text = string.Format(Localization.Get("LevelComplete"), (int) The.gameLogic.score, ProgressLogic.GetStars(The.level));
+        Show("WinLevelPopup", text, Button("Continue", onClose));
+    }
 }

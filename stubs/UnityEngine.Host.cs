@@ -32,6 +32,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A prefab asset: a game object outside the scene, never awake, whose Instantiate clones
+        /// come out active. Build it, then Instantiate it.
+        /// </summary>
+        public static GameObject NewPrefab(string name) { return new GameObject(name) { isPrefabAsset = true }; }
+
         /// <summary>Runs one frame of dt unscaled seconds.</summary>
         public static void Step(float dt = 1f / 30)
         {
@@ -166,6 +172,14 @@ namespace UnityEngine
         }
 
         public Camera() { if (!mainCamera) mainCamera = this; }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            float pixelsPerUnit = Screen.height / (2f * orthographicSize);
+            Vector3 p = transform.position;
+            return new Vector3((position.x - p.x) * pixelsPerUnit + Screen.width / 2f,
+                (position.y - p.y) * pixelsPerUnit + Screen.height / 2f, position.z - p.z);
+        }
 
         /// <summary>Orthographic: the screen's height spans twice orthographicSize world units.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -65,6 +65,11 @@ namespace UnityEngine
             if (obj) Host.pendingDestroys.Add((obj, Time.time + t));
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Host.behaviours.Where(b => b && b.gameObject.activeInHierarchy).OfType<T>().ToArray();
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             if (!obj) return;
@@ -107,7 +112,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfFlag = true;
+        internal bool activeSelfFlag = true, isPrefabAsset;
         public readonly Transform transform;
 
         public GameObject() : this("New Game Object") { }
@@ -121,7 +126,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfFlag; } }
-        public bool activeInHierarchy { get { return activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return activeSelfFlag && !isPrefabAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
         {
@@ -275,7 +280,16 @@ namespace UnityEngine
             if (done) return;
             if (!owner) { done = true; return; }
             waitFor = null;
-            if (!routine.MoveNext()) { done = true; return; }
+            try
+            {
+                if (!routine.MoveNext()) { done = true; return; }
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                done = true;
+                return;
+            }
             object current = routine.Current;
             if (current is WaitForSeconds w) resumeAt = Time.time + w.seconds;
             else if (current is Coroutine c) waitFor = c;
@@ -291,8 +305,16 @@ namespace UnityEngine
             {
                 var m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (m == null) continue;
-                object result = m.Invoke(target, null);
-                if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
+                try
+                {
+                    object result = m.Invoke(target, null);
+                    if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    // As in Unity, an exception in a message is logged and the frame goes on.
+                    Debug.LogError(ex.InnerException);
+                }
                 return;
             }
         }
@@ -309,6 +331,7 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             copy.transform.parent = null;
             copy.name = source.name + "(Clone)";
+            if (source.isPrefabAsset) copy.activeSelfFlag = true;
             copy.SetActiveAwake();
             return (T)map[original];
         }
@@ -362,7 +385,13 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(Remap(item, map));
                 return copy;
             }
-            return value;
+            // Serializable plain classes are copied by value, as Unity serializes them.
+            Type type = value?.GetType();
+            if (type == null || !type.IsClass || type == typeof(string) || !type.IsDefined(typeof(SerializableAttribute), false)) return value;
+            object clone = Activator.CreateInstance(type, true);
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.IsPublic || f.IsDefined(typeof(SerializeField))) f.SetValue(clone, Remap(f.GetValue(value), map));
+            return clone;
         }
 
         static void SetActiveAwake(this GameObject go)

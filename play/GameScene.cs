@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds in code what the game's Unity scene holds: the camera, the HUD with its goal panels,
+/// the prefabs (blank placeholder art), the sounds and GameLogic with its board transforms.
+/// </summary>
+public static class GameScene
+{
+    public static GameObject Build(LevelConfig level, GameKind gameKind)
+    {
+        The.gameKind = gameKind;
+        The.nextLevel = level;
+
+        var camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.orthographicSize = 6.5f;
+        camera.transform.position = new Vector3(0, 0, -10);
+        Camera.main = camera;
+
+        BuildGui();
+        BuildPrefabs();
+        var sounds = new GameObject("Sounds").AddComponent<SoundFxManager>();
+        sounds.StartGame = new AudioClip("StartGame");
+        sounds.Win = new AudioClip("Win");
+        sounds.GameFailed = new AudioClip("GameFailed");
+
+        var go = Inactive("GameLogic");
+        var logic = go.AddComponent<GameLogic>();
+        logic.Board = Child(go, "Board").transform;
+        logic.CandiesHolder = Child(logic.Board.gameObject, "CandiesHolder").transform;
+        logic.TopBorder = Child(logic.Board.gameObject, "TopBorder").transform;
+        logic.BottomBorder = Child(logic.Board.gameObject, "BottomBorder").transform;
+        logic.prefabConfig = new List<PrefabConfig>
+        {
+            new PrefabConfig { itemKind = ItemKind.Normal, color = ColorKind.Random, prefab = CandyPrefab<NormalCandy>("NormalCandy") },
+        };
+        go.SetActive(true);
+        return go;
+    }
+
+    static void BuildGui()
+    {
+        var root = Inactive("GameGui");
+        var gui = root.AddComponent<GameGuiJelly>();
+        gui.timeMovesPanel = Child(root, "TimeMovesPanel");
+        gui.movesLabel = Child(gui.timeMovesPanel, "Moves").AddComponent<UILabel>();
+        gui.scoreLabel = Child(root, "Score").AddComponent<UILabel>();
+
+        var targetItem = Host.NewPrefab("TargetItem");
+        gui.targetItemPrefab = targetItem.AddComponent<TargetItem>();
+        FillTargetItem(gui.targetItemPrefab);
+
+        gui.scoresPanel = Child(root, "ScoresPanel");
+        var scores = gui.scoresPanel.AddComponent<ScoresPanel>();
+        FillTargetItem(scores);
+        scores.score = Child(gui.scoresPanel, "ScoreOfTarget").AddComponent<UILabel>();
+        gui.destroyTargetItemsPanel = Child(root, "DestroyTargetItemsPanel");
+        gui.destroyTargetItemsPanel.AddComponent<DestroyTargetItemsPanel>();
+        gui.collectTargetItemsPanel = Child(root, "CollectTargetItemsPanel");
+        gui.collectTargetItemsPanel.AddComponent<CollectTargetItemsPanel>();
+        gui.showTargetItemsPanel = Child(root, "ShowTargetItemsPanel");
+        gui.showTargetItemsPanel.AddComponent<ShowTargetItemsPanel>();
+        gui.destroyAllJellyPanel = Child(root, "DestroyAllJellyPanel");
+        FillTargetItem(gui.destroyAllJellyPanel.AddComponent<DestroyAllJellyPanel>()).leftJellies = Child(gui.destroyAllJellyPanel, "Left").AddComponent<UILabel>();
+        gui.destroyAllChocolatePanel = Child(root, "DestroyAllChocolatePanel");
+        FillTargetItem(gui.destroyAllChocolatePanel.AddComponent<DestroyAllChocolatePanel>());
+        gui.destroyAllMovingJellyPanel = Child(root, "DestroyAllMovingJellyPanel");
+        FillTargetItem(gui.destroyAllMovingJellyPanel.AddComponent<DestroyAllMovingJellyPanel>()).leftJellies = Child(gui.destroyAllMovingJellyPanel, "Left").AddComponent<UILabel>();
+        foreach (Transform panel in root.transform)
+            panel.gameObject.SetActive(false);
+        gui.timeMovesPanel.SetActive(true);
+        gui.scoreLabel.gameObject.SetActive(true);
+        root.SetActive(true);
+    }
+
+    static T FillTargetItem<T>(T item) where T : TargetItem
+    {
+        item.count = Child(item.gameObject, "Count").AddComponent<UILabel>();
+        item.background = Child(item.gameObject, "Background").AddComponent<UISprite>();
+        item.icon = Child(item.gameObject, "Icon").AddComponent<UISprite>();
+        return item;
+    }
+
+    static void BuildPrefabs()
+    {
+        var prefabs = new GameObject("GamePrefabs").AddComponent<GamePrefabs>();
+        prefabs.linePrefab = Host.NewPrefab("Line").transform;
+        prefabs.bonusEffect = Host.NewPrefab("BonusEffect");
+        prefabs.harvest = new GameObject[7];
+        prefabs.corners = new Corners();
+        var corner = new Corner { variants = new[] { Host.NewPrefab("Corner") } };
+        for (int shape = 1; shape < 15; shape++)
+            prefabs.corners.corners[shape] = corner;
+    }
+
+    static GameObject CandyPrefab<T>(string name) where T : CandyObject
+    {
+        var prefab = Host.NewPrefab(name);
+        prefab.AddComponent<T>();
+        prefab.AddComponent<CandyObjectTouch>();
+        return prefab;
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}

@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays a level file in the console. It does Unity's part: builds the scene, runs
+/// frames and feeds the player's input, one command a line:
+///   drag c,r c,r c,r ...   drag over these cells (column,row)
+///   click Caption          click a button of the open popup
+///   key F10                press a key
+///   wait 2.5               let seconds of game time pass
+///   quit
+/// After each line it prints the board, score, moves, goals and any open popup.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length < 1)
+        {
+            Console.Error.WriteLine("usage: Play <level.json> [seed]");
+            return 2;
+        }
+        UnityEngine.Random.seed = args.Length > 1 ? int.Parse(args[1]) : 1;
+        GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
+        Settle();
+        Console.WriteLine(Describe());
+        string line;
+        while (The.gameLogic != null && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit")
+                break;
+            Console.WriteLine("> " + line);
+            string error = Command(line);
+            if (error != null)
+                Console.WriteLine(error);
+            Settle();
+            Console.WriteLine(The.gameLogic != null ? Describe() : "The game is over.");
+        }
+        return 0;
+    }
+
+    public static LevelConfig LoadLevel(string path)
+    {
+        var go = new GameObject(Path.GetFileNameWithoutExtension(path));
+        go.SetActive(false);
+        return LevelConfig.Deserialize(File.ReadAllText(path), go.AddComponent<LevelConfig>());
+    }
+
+    /// <summary>Runs one command line; returns an error text, or null.</summary>
+    public static string Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return null;
+        string rest = string.Join(" ", words.Skip(1));
+        switch (words[0])
+        {
+            case "drag":
+                return Drag(words.Skip(1).Select(w => w.Split(',').Select(int.Parse).ToArray()).ToArray());
+            case "click":
+                GameObject button = UnityEngine.Object.FindObjectsOfType<UIEventListener>()
+                    .Select(l => l.gameObject).FirstOrDefault(g => g.GetComponent<UILabel>()?.text == rest);
+                if (button == null)
+                    return "No button " + rest;
+                Host.Click(button);
+                return null;
+            case "key":
+                KeyCode key;
+                if (!Enum.TryParse(rest, out key))
+                    return "No key " + rest;
+                Host.KeyDown(key);
+                Host.Step();
+                Host.KeyUp(key);
+                return null;
+            case "wait":
+                Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                return null;
+            default:
+                return "Unknown command " + words[0];
+        }
+    }
+
+    /// <summary>Presses on the first cell, moves over the others and releases.</summary>
+    public static string Drag(int[][] path)
+    {
+        for (int i = 0; i < path.Length; i++)
+        {
+            Cell cell = The.gameLogic.GetCell(path[i][0], path[i][1]);
+            if (cell == null)
+                return "No cell " + string.Join(",", path[i]);
+            Vector3 screen = Camera.main.WorldToScreenPoint(The.gameLogic.CandiesHolder.TransformPoint(cell.localPosition));
+            if (i == 0)
+                Host.MouseDown(screen);
+            else
+                Host.MouseMove(screen);
+            Host.Step();
+        }
+        Host.MouseUp();
+        Host.Step();
+        return null;
+    }
+
+    /// <summary>Runs frames until the board has stood ready for a second, or 30 seconds passed.</summary>
+    public static void Settle()
+    {
+        float still = 0, total = 0;
+        while (The.gameLogic != null && still < 1f && total < 30f)
+        {
+            Host.Step();
+            total += Time.deltaTime;
+            bool ready = The.gameLogic != null && The.gameLogic.cells != null && The.gameLogic.IsReady() && The.gameLogic.IsUnlocked();
+            still = ready ? still + Time.deltaTime : 0;
+        }
+    }
+
+    public static string Describe()
+    {
+        GameLogic game = The.gameLogic;
+        var text = new StringBuilder();
+        text.Append("Score " + (int) game.score);
+        if (The.level.IsMoveLimit)
+            text.Append("  Moves left " + ((int) game.MoveLimit - game.moves));
+        if (The.level.IsTimeLimit)
+            text.Append("  Time left " + Mathf.Max(0, Mathf.FloorToInt(game.TimeLimit - game.passedTime)));
+        foreach (ItemCount goal in The.level.TargetCandies)
+            text.Append("  " + goal.ItemKind + goal.Color + " " + Mathf.Max(0, goal.Count));
+        text.AppendLine();
+        if (game.cells != null)
+        {
+            text.AppendLine("    " + string.Concat(Enumerable.Range(0, The.level.numberOfColumns).Select(c => c.ToString().PadRight(3))));
+            for (int row = 0; row < The.level.numberOfRows; row++)
+            {
+                text.Append(row.ToString().PadLeft(2) + "  ");
+                for (int column = 0; column < The.level.numberOfColumns; column++)
+                    text.Append(Symbol(game.GetCell(column, row)).PadRight(3));
+                text.AppendLine();
+            }
+        }
+        foreach (IngamePopup popup in UnityEngine.Object.FindObjectsOfType<IngamePopup>())
+        {
+            text.AppendLine("[" + popup.text.text.Replace("\n", " / ") + "]");
+            foreach (UIEventListener button in popup.GetComponentsInChildren<UIEventListener>())
+                text.AppendLine("  button: " + button.GetComponent<UILabel>().text);
+        }
+        return text.ToString().TrimEnd();
+    }
+
+    /// <summary>A cell as two letters: the candy's colour and its kind ("." for none), "##" for no cell.</summary>
+    static string Symbol(Cell cell)
+    {
+        if (!cell.cellConfig.isAvalable)
+            return cell.cellConfig.isPassable ? "::" : "##";
+        CandyObject candy = cell.candy;
+        if (candy == null)
+            return "..";
+        string color = candy.GetColor() == ColorKind.Random ? "-" : candy.GetColor().ToString().Substring(0, 1);
+        string kind;
+        switch (candy.GetKind())
+        {
+            case ItemKind.Normal: kind = candy.hinted ? "?" : "."; break;
+            case ItemKind.VericalEffect: kind = "|"; break;
+            case ItemKind.HorizontalEffect: kind = "-"; break;
+            case ItemKind.QuadEffect: kind = "#"; break;
+            case ItemKind.StarEffect: kind = "*"; break;
+            default: kind = candy.GetKind().ToString().Substring(0, 1).ToLower(); break;
+        }
+        return color + kind;
+    }
+}
