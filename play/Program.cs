@@ -24,6 +24,7 @@ public static class Program
             return 2;
         }
         UnityEngine.Random.seed = args.Length > 1 ? int.Parse(args[1]) : 1;
+        The.progress = Progress.CreateDefaultSave();
         GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
         Settle();
         Console.WriteLine(Describe());

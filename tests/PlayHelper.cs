@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts a level as the start program does, and plays it through its commands.</summary>
+public static class PlayHelper
+{
+    public static string Data(string name)
+    {
+        return Path.Combine(AppContext.BaseDirectory, "data", name);
+    }
+
+    /// <summary>Builds the game scene for the level file, with a fresh progress, and settles the board.</summary>
+    public static GameLogic Start(string levelFile, int seed = 1, GameKind gameKind = GameKind.Campaign)
+    {
+        Host.Reset();
+        The.progress = Progress.CreateDefaultSave();
+        The.gameLogicAbstract = null;
+        GlobalSetup.bot = false;
+        UnityEngine.Random.seed = seed;
+        GameScene.Build(Program.LoadLevel(levelFile), gameKind);
+        Program.Settle();
+        return The.gameLogic;
+    }
+
+    public static void Run(string command)
+    {
+        Assert.Null(Program.Command(command));
+        Program.Settle();
+    }
+
+    public static IngamePopup Popup()
+    {
+        return UnityEngine.Object.FindObjectsOfType<IngamePopup>().SingleOrDefault();
+    }
+}
