@@ -30,9 +30,21 @@ public static class GameScene
         logic.CandiesHolder = Child(logic.Board.gameObject, "CandiesHolder").transform;
         logic.TopBorder = Child(logic.Board.gameObject, "TopBorder").transform;
         logic.BottomBorder = Child(logic.Board.gameObject, "BottomBorder").transform;
+        var cage = CandyPrefab<CageCandy>("Cage");
+        cage.cage = Child(cage.gameObject, "Cage");
+        var bomb = CandyPrefab<BombCandy>("Bomb");
+        bomb.lives = 10;
         logic.prefabConfig = new List<PrefabConfig>
         {
-            new PrefabConfig { itemKind = ItemKind.Normal, color = ColorKind.Random, prefab = CandyPrefab<NormalCandy>("NormalCandy") },
+            Config(ItemKind.Normal, CandyPrefab<NormalCandy>("NormalCandy")),
+            Config(ItemKind.Cage, cage),
+            Config(ItemKind.Bomb, bomb),
+            Config(ItemKind.Key, CandyPrefab<KeyCandy>("Key")),
+            Config(ItemKind.Lock, CandyPrefab<LockCandy>("Lock")),
+            Config(ItemKind.Harvest, CandyPrefab<HarvestCandy>("Harvest")),
+            Config(ItemKind.Creme, CandyPrefab<Creme>("Creme")),
+            Config(ItemKind.Creme2, CandyPrefab<Creme2>("Creme2")),
+            Config(ItemKind.Chocolate, CandyPrefab<Chocolate>("Chocolate")),
         };
         go.SetActive(true);
         return go;
@@ -93,12 +105,19 @@ public static class GameScene
             prefabs.corners.corners[shape] = corner;
     }
 
-    static GameObject CandyPrefab<T>(string name) where T : CandyObject
+    static T CandyPrefab<T>(string name) where T : CandyObject
     {
         var prefab = Host.NewPrefab(name);
-        prefab.AddComponent<T>();
         prefab.AddComponent<CandyObjectTouch>();
-        return prefab;
+        T candy = prefab.AddComponent<T>();
+        if (candy is LivesCandy livesCandy)
+            livesCandy.livesLabel = Child(prefab, "Lives").AddComponent<UILabel>();
+        return candy;
+    }
+
+    static PrefabConfig Config(ItemKind itemKind, CandyObject prefab)
+    {
+        return new PrefabConfig { itemKind = itemKind, color = ColorKind.Random, prefab = prefab.gameObject };
     }
 
     static GameObject Inactive(string name)

@@ -131,12 +131,12 @@ public static class Program
         text.AppendLine();
         if (game.cells != null)
         {
-            text.AppendLine("    " + string.Concat(Enumerable.Range(0, The.level.numberOfColumns).Select(c => c.ToString().PadRight(3))));
+            text.AppendLine("    " + string.Concat(Enumerable.Range(0, The.level.numberOfColumns).Select(c => c.ToString().PadRight(5))));
             for (int row = 0; row < The.level.numberOfRows; row++)
             {
                 text.Append(row.ToString().PadLeft(2) + "  ");
                 for (int column = 0; column < The.level.numberOfColumns; column++)
-                    text.Append(Symbol(game.GetCell(column, row)).PadRight(3));
+                    text.Append(Symbol(game.GetCell(column, row)).PadRight(5));
                 text.AppendLine();
             }
         }
@@ -149,25 +149,32 @@ public static class Program
         return text.ToString().TrimEnd();
     }
 
-    /// <summary>A cell as two letters: the candy's colour and its kind ("." for none), "##" for no cell.</summary>
+    /// <summary>
+    /// A cell as the candy's colour and kind ("." plain), then its lives, "j"/"J" for jelly of one
+    /// or two layers and "~" for moving jelly; ".." is an empty cell.
+    /// </summary>
     static string Symbol(Cell cell)
     {
         if (!cell.cellConfig.isAvalable)
             return cell.cellConfig.isPassable ? "::" : "##";
         CandyObject candy = cell.candy;
-        if (candy == null)
-            return "..";
-        string color = candy.GetColor() == ColorKind.Random ? "-" : candy.GetColor().ToString().Substring(0, 1);
-        string kind;
-        switch (candy.GetKind())
+        string text = "..";
+        if (candy != null)
         {
-            case ItemKind.Normal: kind = candy.hinted ? "?" : "."; break;
-            case ItemKind.VericalEffect: kind = "|"; break;
-            case ItemKind.HorizontalEffect: kind = "-"; break;
-            case ItemKind.QuadEffect: kind = "#"; break;
-            case ItemKind.StarEffect: kind = "*"; break;
-            default: kind = candy.GetKind().ToString().Substring(0, 1).ToLower(); break;
+            string color = candy.GetColor() == ColorKind.Random ? "-" : candy.GetColor().ToString().Substring(0, 1);
+            text = color + (candy.hinted ? "?" : Kinds[(int) candy.GetKind()].ToString());
+            LivesCandy livesCandy = candy as LivesCandy;
+            if (livesCandy != null)
+                text += livesCandy.livesLabel.text;
+            if (candy.movingJelly != null)
+                text += "~";
         }
-        return color + kind;
+        Jelly jelly = cell.content as Jelly;
+        if (jelly != null)
+            text += jelly.layers > 1 ? "J" : "j";
+        return text;
     }
+
+    // One letter for each ItemKind, in its order.
+    const string Kinds = "_.cbklh|-#*mM%";
 }

@@ -60,7 +60,8 @@ public abstract class CandyObject : MonoBehaviour
 
     public virtual void AddMovingJelly()
     {
-        throw new NotImplementedException();
+        movingJelly = new MovingJelly();
+        MovingJelly.CheckMovingJelly();
     }
 
     /// <summary>A candy of the chain's colour that is on view and not busy.</summary>
@@ -153,6 +154,9 @@ public abstract class CandyObject : MonoBehaviour
         killed = true;
         if (!silent && Cell != null)
             The.gameLogic.OnNeighbourKilled(Cell.column, Cell.row);
+        Jelly jelly = Cell != null ? Cell.content as Jelly : null;
+        if (notify && jelly != null)
+            jelly.Burn();
         ClearCell();
         if (notify)
             The.gameLogic.OnDestroyCandy(this);

@@ -100,6 +100,8 @@ public class Cell
     /// </summary>
     public void FillCandy(int? spawnOffset, ItemKind itemKind, ColorKind? color, bool animate, CellConfig cellConfig = null)
     {
+        if (cellConfig != null)
+            itemKind = FillFromConfig(itemKind, cellConfig);
         if (itemKind == ItemKind.None)
             return;
         BurnEffect effect = NormalCandy.GetEffect(itemKind);
@@ -113,11 +115,34 @@ public class Cell
         if (normalCandy != null)
             normalCandy.AddBurnEffect(effect);
         newCandy.ManualStart(this);
+        LivesCandy livesCandy = newCandy as LivesCandy;
+        if (cellConfig != null && cellConfig.lives > 0 && livesCandy != null)
+            livesCandy.lives = cellConfig.lives;
+        if (cellConfig != null && cellConfig.cellKind == CellKind.MovingJelly)
+            newCandy.AddMovingJelly();
         if (spawnOffset.HasValue)
         {
             newCandy.transform.localPosition = GetTargetPosition(column, row + spawnOffset.Value);
             newCandy.SetCell(this, null, false, animate);
         }
+    }
+
+    /// <summary>
+    /// Lays the cell's jelly and gives the start item: chocolate for a chocolate cell, a cage
+    /// around a caged cell's candy.
+    /// </summary>
+    private ItemKind FillFromConfig(ItemKind itemKind, CellConfig cellConfig)
+    {
+        if (cellConfig.cellKind == CellKind.Jelly || cellConfig.cellKind == CellKind.Jelly2)
+        {
+            content = new Jelly { cell = this, layers = cellConfig.cellKind == CellKind.Jelly2 ? 2 : 1 };
+            The.gameLogic.TotalNoOfJellies++;
+        }
+        if (cellConfig.cellKind == CellKind.Chocolate || cellConfig.chocolate)
+            return ItemKind.Chocolate;
+        if (cellConfig.cage && itemKind == ItemKind.Normal)
+            return ItemKind.Cage;
+        return itemKind;
     }
 
     public void AddNormalCandy()

@@ -27,8 +27,7 @@ public class Chocolate : CandyObject
 
     public override void OnNeighbourKilled()
     {
-        if (!killed)
-            Kill();
+        KillSilent(true, true);
     }
 
     protected override void OnCandyKilled()
@@ -37,7 +36,7 @@ public class Chocolate : CandyObject
         removedSinceCheck = true;
     }
 
-    private void Start()
+    private void Awake()
     {
         The.gameLogic.TotalNoOfChocolate++;
     }

@@ -1,10 +1,24 @@
-using System;
+using UnityEngine;
 
 /// <summary>A candy that takes several hits: lives counts them down and its label shows them.</summary>
 public abstract class LivesCandy : CandyObject
 {
-    public int lives;
+    public int lives = 1;
+    public UILabel livesLabel;
 
-    protected virtual int GetLives() { throw new NotImplementedException(); }
-    protected void SetText() { throw new NotImplementedException(); }
+    private void Start()
+    {
+        SetText();
+    }
+
+    protected virtual int GetLives()
+    {
+        return lives;
+    }
+
+    protected void SetText()
+    {
+        if (livesLabel != null)
+            livesLabel.text = GetLives().ToString();
+    }
 }

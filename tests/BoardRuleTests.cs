@@ -24,7 +24,7 @@ public class BoardRuleTests
     [Fact]
     public void CandiesFallThroughPassableHoles()
     {
-        GameLogic game = PlayHelper.Start(PlayHelper.Data("score.json"));
+        GameLogic game = PlayHelper.Start(PlayHelper.Sample("score.json"));
         PlayHelper.Run("click Play");
         CandyObject above = game.GetCell(2, 2).candy;
         PlayHelper.Run("drag 1,6 2,6 3,6");

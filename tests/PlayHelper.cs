@@ -14,6 +14,12 @@ public static class PlayHelper
         return Path.Combine(AppContext.BaseDirectory, "data", name);
     }
 
+    /// <summary>A sample level shipped with the start program.</summary>
+    public static string Sample(string name)
+    {
+        return Path.Combine(AppContext.BaseDirectory, "levels", name);
+    }
+
     /// <summary>Builds the game scene for the level file, with a fresh progress, and settles the board.</summary>
     public static GameLogic Start(string levelFile, int seed = 1, GameKind gameKind = GameKind.Campaign)
     {
@@ -31,6 +37,14 @@ public static class PlayHelper
     {
         Assert.Null(Program.Command(command));
         Program.Settle();
+    }
+
+    /// <summary>Runs frames until a popup opens, for a minute of game time at most.</summary>
+    public static IngamePopup WaitForPopup()
+    {
+        for (int frame = 0; frame < 1800 && Popup() == null; frame++)
+            Host.Step();
+        return Popup();
     }
 
     public static IngamePopup Popup()
