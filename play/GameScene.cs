@@ -12,10 +12,18 @@ public static class GameScene
         The.gameKind = gameKind;
         The.nextLevel = level;
 
-        var camera = new GameObject("Camera").AddComponent<Camera>();
-        camera.orthographicSize = 6.5f;
-        camera.transform.position = new Vector3(0, 0, -10);
+        var cameraObject = Inactive("Camera");
+        var camera = cameraObject.AddComponent<Camera>();
         Camera.main = camera;
+        var cameraHelper = cameraObject.AddComponent<CameraHelper>();
+        cameraHelper.width = 800;
+        cameraHelper.height = 1280;
+        cameraHelper.cameraHeight = 7;
+        cameraObject.SetActive(true);
+        var uiCamera = Inactive("UICamera");
+        uiCamera.AddComponent<Camera>();
+        uiCamera.AddComponent<CameraScaleFit>();
+        uiCamera.SetActive(true);
 
         BuildGui();
         BuildPrefabs();
@@ -57,6 +65,21 @@ public static class GameScene
         gui.timeMovesPanel = Child(root, "TimeMovesPanel");
         gui.movesLabel = Child(gui.timeMovesPanel, "Moves").AddComponent<UILabel>();
         gui.scoreLabel = Child(root, "Score").AddComponent<UILabel>();
+        var timeLeft = Child(gui.timeMovesPanel, "TimeLeft");
+        timeLeft.AddComponent<UILabel>();
+        gui.timeLeft = timeLeft.AddComponent<PassedTimeCountDown>();
+        var background = Child(root, "Background");
+        background.AddComponent<UISprite>();
+        background.AddComponent<CampaignColor>();
+        var boosters = Child(root, "Boosters");
+        foreach (SpellKind spell in System.Enum.GetValues(typeof(SpellKind)))
+        {
+            var button = Child(boosters, spell.ToString()).AddComponent<BoosterButton>();
+            button.spell = spell;
+            button.icon = Child(button.gameObject, "Icon").AddComponent<UISprite>();
+            button.countPanel = Child(button.gameObject, "CountPanel").AddComponent<UISprite>();
+            button.countLabel = Child(button.gameObject, "Count").AddComponent<UILabel>();
+        }
 
         var targetItem = Host.NewPrefab("TargetItem");
         gui.targetItemPrefab = targetItem.AddComponent<TargetItem>();
@@ -82,6 +105,8 @@ public static class GameScene
             panel.gameObject.SetActive(false);
         gui.timeMovesPanel.SetActive(true);
         gui.scoreLabel.gameObject.SetActive(true);
+        boosters.SetActive(true);
+        background.SetActive(true);
         root.SetActive(true);
     }
 

@@ -9,7 +9,11 @@ using UnityEngine;
 /// frames and feeds the player's input, one command a line:
 ///   drag c,r c,r c,r ...   drag over these cells (column,row)
 ///   click Caption          click a button of the open popup
-///   key F10                press a key
+///   key F10                press a key (several: held together, e.g. key LeftControl LeftShift F1)
+///   booster AddMoves       click a booster button
+///   tap c,r                press and release on one cell
+///   background             click the background of the open popup
+///   screen 600x1280        resize the screen
 ///   wait 2.5               let seconds of game time pass
 ///   quit
 /// After each line it prints the board, score, moves, goals and any open popup.
@@ -20,10 +24,12 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: Play <level.json> [seed]");
+            Console.Error.WriteLine("usage: Play <level.json> [seed] [bot] [developer]");
             return 2;
         }
-        UnityEngine.Random.seed = args.Length > 1 ? int.Parse(args[1]) : 1;
+        GlobalSetup.bot = args.Contains("bot");
+        GlobalSetup.developer = args.Contains("developer");
+        UnityEngine.Random.seed = args.Length > 1 && int.TryParse(args[1], out int seed) ? seed : 1;
         The.progress = Progress.CreateDefaultSave();
         GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
         Settle();
@@ -69,12 +75,32 @@ public static class Program
                 Host.Click(button);
                 return null;
             case "key":
-                KeyCode key;
-                if (!Enum.TryParse(rest, out key))
+                KeyCode[] keys = words.Skip(1).Select(w => Enum.TryParse(w, out KeyCode k) ? k : KeyCode.None).ToArray();
+                if (keys.Length == 0 || keys.Contains(KeyCode.None))
                     return "No key " + rest;
-                Host.KeyDown(key);
+                foreach (KeyCode key in keys)
+                    Host.KeyDown(key);
                 Host.Step();
-                Host.KeyUp(key);
+                foreach (KeyCode key in keys)
+                    Host.KeyUp(key);
+                return null;
+            case "booster":
+                BoosterButton booster = BoosterButton.boosterButtons.FirstOrDefault(b => b.spell.ToString() == rest);
+                if (booster == null)
+                    return "No booster " + rest;
+                Host.Click(booster.gameObject);
+                return null;
+            case "tap":
+                return Drag(new[] { words.Skip(1).First().Split(',').Select(int.Parse).ToArray() });
+            case "background":
+                GameObject background = UnityEngine.Object.FindObjectsOfType<WindowBackgroundCloser>().Select(w => w.gameObject).LastOrDefault();
+                if (background == null)
+                    return "No popup";
+                Host.Click(background);
+                return null;
+            case "screen":
+                int[] size = rest.Split('x').Select(int.Parse).ToArray();
+                Host.SetScreenSize(size[0], size[1]);
                 return null;
             case "wait":
                 Host.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
@@ -121,7 +147,7 @@ public static class Program
     {
         GameLogic game = The.gameLogic;
         var text = new StringBuilder();
-        text.Append("Score " + (int) game.score);
+        text.Append("Score " + (int) game.score + "  Rubies " + Wealth.Get(WealthType.RUBIES));
         if (The.level.IsMoveLimit)
             text.Append("  Moves left " + ((int) game.MoveLimit - game.moves));
         if (The.level.IsTimeLimit)
@@ -140,11 +166,14 @@ public static class Program
                 text.AppendLine();
             }
         }
+        text.AppendLine("Boosters " + string.Join(" ", BoosterButton.boosterButtons.Where(b => b.icon.gameObject.activeSelf)
+            .Select(b => b.spell + " " + b.countLabel.text)));
         foreach (IngamePopup popup in UnityEngine.Object.FindObjectsOfType<IngamePopup>())
         {
             text.AppendLine("[" + popup.text.text.Replace("\n", " / ") + "]");
             foreach (UIEventListener button in popup.GetComponentsInChildren<UIEventListener>())
-                text.AppendLine("  button: " + button.GetComponent<UILabel>().text);
+                if (button.GetComponent<UILabel>() != null)
+                    text.AppendLine("  button: " + button.GetComponent<UILabel>().text);
         }
         return text.ToString().TrimEnd();
     }

@@ -54,7 +54,7 @@ public enum AdType { None }
 
 public enum WealthType { RUBIES, LIVES }
 
-public enum TransactionType { SpendLife, Cheats, Reward }
+public enum TransactionType { SpendLife, Cheats, Reward, BuySpell }
 
 public enum MusicTrackKind { InGame }
 

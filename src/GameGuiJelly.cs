@@ -1,12 +1,16 @@
 using UnityEngine;
 
-/// <summary>The in-game HUD: the goal panel of the level's win condition, moves left and score.</summary>
+/// <summary>
+/// The in-game HUD: the goal panel of the level's win condition, moves or time left, score and
+/// the booster buttons.
+/// </summary>
 public class GameGuiJelly : MonoBehaviour
 {
     public static GameGuiJelly instance;
     public TargetItem targetItemPrefab;
     public GameObject timeMovesPanel;
     public UILabel movesLabel;
+    public PassedTimeCountDown timeLeft;
     public UILabel scoreLabel;
     public GameObject scoresPanel;
     public GameObject destroyTargetItemsPanel;
@@ -27,6 +31,7 @@ public class GameGuiJelly : MonoBehaviour
     public void SetLevel(LevelConfig level)
     {
         goalPanel = GetGoalPanel(level.WinCondition);
+        NGUITools.SetActive(timeLeft.gameObject, level.IsTimeLimit);
         foreach (GameObject panel in new[] { scoresPanel, destroyTargetItemsPanel, collectTargetItemsPanel, showTargetItemsPanel,
                      destroyAllJellyPanel, destroyAllChocolatePanel, destroyAllMovingJellyPanel })
         {
@@ -63,5 +68,6 @@ public class GameGuiJelly : MonoBehaviour
         GameLogic game = The.gameLogic;
         movesLabel.text = The.level.IsMoveLimit ? ((int) game.MoveLimit - game.moves).ToString() : string.Empty;
         scoreLabel.text = ((int) game.score).ToString();
+        BoosterButton.UpdateAllButtons();
     }
 }

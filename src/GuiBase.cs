@@ -21,15 +21,22 @@ public class GuiBase
 
     public static void SpawnBigText(string text, Action onFinish, float time)
     {
-        SpawnText("BigText", text, time);
-        if (onFinish != null)
-            UIUtils.SetTimeout(onFinish, (int) (time * 1000), "BigTextFinish");
+        GameObject go = new GameObject("BigText");
+        go.AddComponent<UILabel>().text = text;
+        TextAnimation animation = go.AddComponent<TextAnimation>();
+        animation.timer = new Timer(time);
+        animation.onFinish = onFinish;
+        GameObject background = new GameObject("Background");
+        background.transform.parent = go.transform;
+        background.AddComponent<WindowBackgroundCloser>().closeOnClick = true;
     }
 
     public static void SpawnColoredText(Vector3 position, int scores, int colorIndex)
     {
-        GameObject text = SpawnText("ColoredText" + colorIndex, scores.ToString(), 1f);
+        GameObject text = new GameObject("ColoredText" + colorIndex);
+        text.AddComponent<UILabel>().text = scores.ToString();
         text.transform.position = position;
+        UnityEngine.Object.Destroy(text, 1f);
     }
 
     public static Vector3 FromUIPositionToWorld(Vector3 uiPosition)
@@ -37,13 +44,5 @@ public class GuiBase
         float pixelsPerUnit = Screen.height / UIRootHeight;
         Vector3 screen = new Vector3(uiPosition.x * pixelsPerUnit + Screen.width / 2f, uiPosition.y * pixelsPerUnit + Screen.height / 2f, 0);
         return Camera.main.ScreenToWorldPoint(screen);
-    }
-
-    private static GameObject SpawnText(string name, string text, float time)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<UILabel>().text = text;
-        UnityEngine.Object.Destroy(go, time);
-        return go;
     }
 }

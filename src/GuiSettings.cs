@@ -1,7 +1,17 @@
-using System;
-
+/// <summary>How the game's windows look: whether popup backgrounds fade in and out.</summary>
 public class GuiSettings
 {
-    public static GuiSettings GetInstance() { throw new NotImplementedException(); }
-    public static bool HasBackgroundAlphaAnimation() { throw new NotImplementedException(); }
+    private static readonly GuiSettings instance = new GuiSettings();
+
+    public bool backgroundAlphaAnimation = true;
+
+    public static GuiSettings GetInstance()
+    {
+        return instance;
+    }
+
+    public static bool HasBackgroundAlphaAnimation()
+    {
+        return instance.backgroundAlphaAnimation;
+    }
 }

@@ -2,13 +2,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A popup over the game: its text and buttons; a button closes it and runs its action.</summary>
+/// <summary>
+/// A popup over the game: its text, its buttons and a background that closes it when clicked.
+/// A button runs its action and closes the popup; closing runs the popup's onClose.
+/// </summary>
 public class IngamePopup : MonoBehaviour
 {
+    private const float HideTime = 0.3f;
     private static readonly List<IngamePopup> shown = new List<IngamePopup>();
 
     public WindowBackgroundCloser windowBackgroundCloser;
     public UILabel text;
+    private Action onClose;
 
     public static bool PopupsShown()
     {
@@ -18,18 +23,27 @@ public class IngamePopup : MonoBehaviour
 
     public void Close()
     {
-        shown.Remove(this);
-        Destroy(gameObject);
+        if (!shown.Remove(this))
+            return;
+        if (windowBackgroundCloser != null)
+            windowBackgroundCloser.EndAnimation(HideTime);
+        Destroy(gameObject, HideTime);
+        if (onClose != null)
+            onClose();
     }
 
-    protected static IngamePopup Show(string name, string message, params KeyValuePair<string, Action>[] buttons)
+    protected static IngamePopup Show(string name, string message, Action onClose, params KeyValuePair<string, Action>[] buttons)
     {
         GameObject go = new GameObject(name);
         if (GameGuiJelly.instance != null)
             go.transform.parent = GameGuiJelly.instance.transform;
         IngamePopup popup = go.AddComponent<IngamePopup>();
+        popup.onClose = onClose;
         popup.text = go.AddComponent<UILabel>();
         popup.text.text = message;
+        GameObject background = new GameObject("Background");
+        background.transform.parent = go.transform;
+        background.AddComponent<WindowBackgroundCloser>().closeOnClick = true;
         foreach (KeyValuePair<string, Action> button in buttons)
         {
             GameObject buttonObject = new GameObject(button.Key);
@@ -38,9 +52,9 @@ public class IngamePopup : MonoBehaviour
             Action action = button.Value;
             UIEventListener.Get(buttonObject).onClick = clicked =>
             {
-                popup.Close();
                 if (action != null)
                     action();
+                popup.Close();
             };
         }
         shown.Add(popup);

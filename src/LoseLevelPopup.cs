@@ -4,6 +4,6 @@ public class LoseLevelPopup : IngamePopup
 {
     public static void ShowPopup(LostCondition lostCondition, Action afterLose)
     {
-        Show("LoseLevelPopup", The.level.GetLostTargetText(lostCondition), Button("Continue", afterLose));
+        Show("LoseLevelPopup", The.level.GetLostTargetText(lostCondition), afterLose, Button("Continue", null));
     }
 }

@@ -1,10 +1,31 @@
-using System;
 using UnityEngine;
 
-/// <summary>Calls OnResize when the screen size changes.</summary>
+/// <summary>Fits itself to the screen on Awake, and again whenever the screen's size changes.</summary>
 public abstract class ScreenSizeListener : MonoBehaviour
 {
-    protected void Awake() { throw new NotImplementedException(); }
+    private int width, height;
+
+    protected void Awake()
+    {
+        width = Screen.width;
+        height = Screen.height;
+        OnResize();
+    }
+
+    private void Update()
+    {
+        if (width == Screen.width && height == Screen.height)
+            return;
+        width = Screen.width;
+        height = Screen.height;
+        OnResize();
+    }
+
     protected abstract void OnResize();
-    public static float GetScreenKoef() { throw new NotImplementedException(); }
+
+    /// <summary>The screen's width to height ratio.</summary>
+    public static float GetScreenKoef()
+    {
+        return (float) Screen.width / Screen.height;
+    }
 }

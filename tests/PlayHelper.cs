@@ -23,8 +23,13 @@ public static class PlayHelper
     /// <summary>Builds the game scene for the level file, with a fresh progress, and settles the board.</summary>
     public static GameLogic Start(string levelFile, int seed = 1, GameKind gameKind = GameKind.Campaign)
     {
+        return StartWithProgress(levelFile, Progress.CreateDefaultSave(), seed, gameKind);
+    }
+
+    public static GameLogic StartWithProgress(string levelFile, Progress progress, int seed = 1, GameKind gameKind = GameKind.Campaign)
+    {
         Host.Reset();
-        The.progress = Progress.CreateDefaultSave();
+        The.progress = progress;
         The.gameLogicAbstract = null;
         GlobalSetup.bot = false;
         UnityEngine.Random.seed = seed;
