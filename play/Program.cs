@@ -24,16 +24,26 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: Play <level.json> [seed] [bot] [developer]");
+            Console.Error.WriteLine("usage: Play <level.json> [seed] [bot] [developer] [statistics]");
             return 2;
         }
         GlobalSetup.bot = args.Contains("bot");
         GlobalSetup.developer = args.Contains("developer");
         UnityEngine.Random.seed = args.Length > 1 && int.TryParse(args[1], out int seed) ? seed : 1;
         The.progress = Progress.CreateDefaultSave();
+        GameServer server = null;
+        if (args.Contains("statistics"))
+        {
+            server = new GameServer();
+            GlobalSetup.CheckProjectSettings();
+            The.setup.statisticEnabled = true;
+            The.setup.serverAddress = server.Address;
+        }
+        int printed = 0;
         GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
         Settle();
         Console.WriteLine(Describe());
+        PrintReceived(server, ref printed);
         string line;
         while (The.gameLogic != null && (line = Console.ReadLine()) != null)
         {
@@ -45,8 +55,21 @@ public static class Program
                 Console.WriteLine(error);
             Settle();
             Console.WriteLine(The.gameLogic != null ? Describe() : "The game is over.");
+            PrintReceived(server, ref printed);
         }
+        if (server != null)
+            server.Dispose();
         return 0;
+    }
+
+    /// <summary>Prints what the game-server stand-in received since the last call.</summary>
+    static void PrintReceived(GameServer server, ref int printed)
+    {
+        if (server == null)
+            return;
+        var received = server.Received;
+        for (; printed < received.Count; printed++)
+            Console.WriteLine("Server got " + received[printed].Key + ": " + received[printed].Value);
     }
 
     public static LevelConfig LoadLevel(string path)

@@ -1,6 +1,9 @@
 using System;
 
-/// <summary>The game's switches: bot, developer and cheat modes, the device id and the statistics settings.</summary>
+/// <summary>
+/// The game's switches: bot, developer and cheat modes, the device id, the statistics settings and
+/// the game server's address.
+/// </summary>
 public class GlobalSetup
 {
     public static bool bot;
@@ -9,6 +12,7 @@ public class GlobalSetup
     public static string deviceID;
     public int levelOfStatistic = 2;
     public bool statisticEnabled;
+    public string serverAddress;
 
     /// <summary>Makes the global setup, the scene switcher and the device id where none is set yet.</summary>
     public static void CheckProjectSettings()

@@ -1,11 +1,13 @@
-using UnityEngine;
-
 public static class LevelStat
 {
-    /// <summary>Records the result of a finished level.</summary>
+    /// <summary>Sends the result of a finished level with the statistics.</summary>
     public static void CollectLevelStat(int levelIndexTotal, int score, int stars, string info, bool win, bool replay, int usedBoosters, int startingRubies, int rubiesDelta, int rubies)
     {
-        Debug.Log(string.Format("Level {0} {1}: score {2}, stars {3}, replay {4}, boosters {5}, rubies {6} ({7:+0;-0;0})",
-            levelIndexTotal, win ? "won" : "lost", score, stars, replay, usedBoosters, rubies, rubiesDelta));
+        StatisticCollector.Add(new LevelResult(win)
+        {
+            levelIndexTotal = levelIndexTotal, score = score, stars = stars, info = info, replay = replay,
+            usedBoosters = usedBoosters, startingRubies = startingRubies, rubiesDelta = rubiesDelta, rubies = rubies
+        });
+        StatisticCollector.Apply();
     }
 }

@@ -213,13 +213,26 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { Console.Error.WriteLine("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+
+        public static void LogError(object message)
+        {
+            Console.Error.WriteLine("Error: " + message);
+            Application.OnLog(message + "", new System.Diagnostics.StackTrace(1).ToString(), LogType.Error);
+        }
     }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public sealed class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
         public static bool isPlaying { get { return true; } }
+
+        internal static void OnLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
     }
 
     public sealed class SystemInfo

@@ -21,15 +21,16 @@ public static class PlayHelper
     }
 
     /// <summary>Builds the game scene for the level file, with a fresh progress, and settles the board.</summary>
-    public static GameLogic Start(string levelFile, int seed = 1, GameKind gameKind = GameKind.Campaign)
+    public static GameLogic Start(string levelFile, GlobalSetup setup = null)
     {
-        return StartWithProgress(levelFile, Progress.CreateDefaultSave(), seed, gameKind);
+        return StartWithProgress(levelFile, Progress.CreateDefaultSave(), setup);
     }
 
-    public static GameLogic StartWithProgress(string levelFile, Progress progress, int seed = 1, GameKind gameKind = GameKind.Campaign)
+    public static GameLogic StartWithProgress(string levelFile, Progress progress, GlobalSetup setup = null, int seed = 1, GameKind gameKind = GameKind.Campaign)
     {
         Host.Reset();
         The.progress = progress;
+        The.setup = setup;
         The.gameLogicAbstract = null;
         GlobalSetup.bot = false;
         UnityEngine.Random.seed = seed;
