@@ -26,7 +26,7 @@ public static class GameScene
         uiCamera.SetActive(true);
 
         BuildGui();
-        BuildPrefabs();
+        List<PrefabConfig> prefabConfig = BuildPrefabs();
         var sounds = new GameObject("Sounds").AddComponent<SoundFxManager>();
         sounds.StartGame = new AudioClip("StartGame");
         sounds.Win = new AudioClip("Win");
@@ -38,22 +38,7 @@ public static class GameScene
         logic.CandiesHolder = Child(logic.Board.gameObject, "CandiesHolder").transform;
         logic.TopBorder = Child(logic.Board.gameObject, "TopBorder").transform;
         logic.BottomBorder = Child(logic.Board.gameObject, "BottomBorder").transform;
-        var cage = CandyPrefab<CageCandy>("Cage");
-        cage.cage = Child(cage.gameObject, "Cage");
-        var bomb = CandyPrefab<BombCandy>("Bomb");
-        bomb.lives = 10;
-        logic.prefabConfig = new List<PrefabConfig>
-        {
-            Config(ItemKind.Normal, CandyPrefab<NormalCandy>("NormalCandy")),
-            Config(ItemKind.Cage, cage),
-            Config(ItemKind.Bomb, bomb),
-            Config(ItemKind.Key, CandyPrefab<KeyCandy>("Key")),
-            Config(ItemKind.Lock, CandyPrefab<LockCandy>("Lock")),
-            Config(ItemKind.Harvest, CandyPrefab<HarvestCandy>("Harvest")),
-            Config(ItemKind.Creme, CandyPrefab<Creme>("Creme")),
-            Config(ItemKind.Creme2, CandyPrefab<Creme2>("Creme2")),
-            Config(ItemKind.Chocolate, CandyPrefab<Chocolate>("Chocolate")),
-        };
+        logic.prefabConfig = prefabConfig;
         go.SetActive(true);
         return go;
     }
@@ -84,6 +69,15 @@ public static class GameScene
         var targetItem = Host.NewPrefab("TargetItem");
         gui.targetItemPrefab = targetItem.AddComponent<TargetItem>();
         FillTargetItem(gui.targetItemPrefab);
+
+        var minimap = Host.NewPrefab("Minimap");
+        gui.minimapPrefab = minimap.AddComponent<Minimap>();
+        var cellSprite = Host.NewPrefab("CellSprite");
+        gui.minimapPrefab.spritePrefab = cellSprite.AddComponent<CellConfigSprite>();
+        gui.minimapPrefab.spritePrefab.block = cellSprite.AddComponent<UISprite>();
+        gui.minimapPrefab.spritePrefab.item = Child(cellSprite, "Item").AddComponent<UISprite>();
+        gui.minimapPrefab.spritePrefab.cage = Child(cellSprite, "Cage").AddComponent<UISprite>();
+        gui.minimapPrefab.spritePrefab.collector = Child(cellSprite, "Collector").AddComponent<UISprite>();
 
         gui.scoresPanel = Child(root, "ScoresPanel");
         var scores = gui.scoresPanel.AddComponent<ScoresPanel>();
@@ -118,9 +112,18 @@ public static class GameScene
         return item;
     }
 
-    static void BuildPrefabs()
+    /// <summary>The GamePrefabs object, and the candy prefabs by kind for GameLogic.prefabConfig.</summary>
+    public static List<PrefabConfig> BuildPrefabs()
     {
         var prefabs = new GameObject("GamePrefabs").AddComponent<GamePrefabs>();
+        prefabs.cagePrefab = Host.NewPrefab("CagePiece");
+        prefabs.passable = Host.NewPrefab("Passable");
+        prefabs.notPassable = Host.NewPrefab("NotPassable");
+        prefabs.available = Host.NewPrefab("Available");
+        prefabs.Collector = Host.NewPrefab("Collector");
+        prefabs.chocolate = Host.NewPrefab("ChocolatePiece");
+        prefabs.playingObjectBackPrefab = new[] { Host.NewPrefab("Back") };
+        prefabs.cells = new[] { Host.NewPrefab("Block"), Host.NewPrefab("Jelly"), Host.NewPrefab("Jelly2"), Host.NewPrefab("ChocolateCell"), Host.NewPrefab("MovingJelly") };
         prefabs.linePrefab = Host.NewPrefab("Line").transform;
         prefabs.bonusEffect = Host.NewPrefab("BonusEffect");
         prefabs.harvest = new GameObject[7];
@@ -128,6 +131,22 @@ public static class GameScene
         var corner = new Corner { variants = new[] { Host.NewPrefab("Corner") } };
         for (int shape = 1; shape < 15; shape++)
             prefabs.corners.corners[shape] = corner;
+        var cage = CandyPrefab<CageCandy>("Cage");
+        cage.cage = Child(cage.gameObject, "Cage");
+        var bomb = CandyPrefab<BombCandy>("Bomb");
+        bomb.lives = 10;
+        return new List<PrefabConfig>
+        {
+            Config(ItemKind.Normal, CandyPrefab<NormalCandy>("NormalCandy")),
+            Config(ItemKind.Cage, cage),
+            Config(ItemKind.Bomb, bomb),
+            Config(ItemKind.Key, CandyPrefab<KeyCandy>("Key")),
+            Config(ItemKind.Lock, CandyPrefab<LockCandy>("Lock")),
+            Config(ItemKind.Harvest, CandyPrefab<HarvestCandy>("Harvest")),
+            Config(ItemKind.Creme, CandyPrefab<Creme>("Creme")),
+            Config(ItemKind.Creme2, CandyPrefab<Creme2>("Creme2")),
+            Config(ItemKind.Chocolate, CandyPrefab<Chocolate>("Chocolate")),
+        };
     }
 
     static T CandyPrefab<T>(string name) where T : CandyObject
@@ -143,6 +162,20 @@ public static class GameScene
     static PrefabConfig Config(ItemKind itemKind, CandyObject prefab)
     {
         return new PrefabConfig { itemKind = itemKind, color = ColorKind.Random, prefab = prefab.gameObject };
+    }
+
+    /// <summary>The level editor on the level file (a new level when there is none), on a wide screen.</summary>
+    public static LevelEditor BuildEditor(string levelPath)
+    {
+        Host.SetScreenSize(1280, 800);
+        PrefabLibrary.Add(BuildPrefabs());
+        var go = Inactive("LevelEditor");
+        var editor = go.AddComponent<LevelEditor>();
+        editor.prefabs = GamePrefabs.instance;
+        editor.levelPath = levelPath;
+        go.SetActive(true);
+        Host.Step();
+        return editor;
     }
 
     static GameObject Inactive(string name)

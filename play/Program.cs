@@ -24,7 +24,7 @@ public static class Program
     {
         if (args.Length < 1)
         {
-            Console.Error.WriteLine("usage: Play <level.json> [seed] [bot] [developer] [statistics]");
+            Console.Error.WriteLine("usage: Play <level.json> [seed] [bot] [developer] [statistics] [edit]");
             return 2;
         }
         GlobalSetup.bot = args.Contains("bot");
@@ -40,16 +40,29 @@ public static class Program
             The.setup.serverAddress = server.Address;
         }
         int printed = 0;
-        GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
-        Settle();
-        Console.WriteLine(Describe());
+        if (args.Contains("edit"))
+        {
+            editor = GameScene.BuildEditor(args[0]);
+            Console.WriteLine(DescribeEditor());
+        }
+        else
+        {
+            GameScene.Build(LoadLevel(args[0]), GameKind.Campaign);
+            Settle();
+            Console.WriteLine(Describe());
+        }
         PrintReceived(server, ref printed);
         string line;
-        while (The.gameLogic != null && (line = Console.ReadLine()) != null)
+        while ((editor != null || The.gameLogic != null) && (line = Console.ReadLine()) != null)
         {
             if (line.Trim() == "quit")
                 break;
             Console.WriteLine("> " + line);
+            if (editor != null)
+            {
+                Console.WriteLine(EditorCommand(line) ?? DescribeEditor());
+                continue;
+            }
             string error = Command(line);
             if (error != null)
                 Console.WriteLine(error);
@@ -70,6 +83,63 @@ public static class Program
         var received = server.Received;
         for (; printed < received.Count; printed++)
             Console.WriteLine("Server got " + received[printed].Key + ": " + received[printed].Value);
+    }
+
+    public static LevelEditor editor;
+
+    /// <summary>
+    /// Runs one editor command: click a caption, click a cell of the grid (cell, lives, visible,
+    /// move: the cell's button, lives field or tutorial toggles), a row's R, C or ? button, or play
+    /// the level in the editor's game. Returns an error text, or null.
+    /// </summary>
+    public static string EditorCommand(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return null;
+        const int cellSize = 70;
+        int[] xy = words.Length > 1 ? words[1].Split(',').Select(w => int.TryParse(w, out int n) ? n : 0).ToArray() : new int[2];
+        float left = xy[0] * cellSize, top = EditorGui.HeaderSize + (xy.Length > 1 ? xy[1] : 0) * cellSize;
+        int columns = editor.editor.MaxNumberOfColumns;
+        switch (words[0])
+        {
+            case "click":
+                Host.ClickCaption(string.Join(" ", words.Skip(1)));
+                break;
+            case "cell":
+                Host.ClickGui(left + cellSize / 2, top + cellSize / 2);
+                break;
+            case "lives":
+                Host.TypeGui(left + 5, top + 5, words[2]);
+                break;
+            case "visible":
+                Host.ClickGui(left + 5, top + 5);
+                break;
+            case "move":
+                Host.ClickGui(left + 5, top + 25);
+                break;
+            case "row":
+                float offset = words[2] == "R" ? 0.5f : words[2] == "C" ? 1f : 1.5f;
+                Host.ClickGui((columns + offset) * cellSize + 5, EditorGui.HeaderSize + cellSize * (xy[0] + 0.25f) + 5);
+                break;
+            case "play":
+                if (!File.Exists(editor.levelPath))
+                    return "The level is saved at its first change";
+                LevelConfig level = LoadLevel(editor.levelPath);
+                editor = null;
+                GameScene.Build(level, GameKind.Editor);
+                Settle();
+                return Describe();
+            default:
+                return "Unknown command " + words[0];
+        }
+        Host.Step();
+        return null;
+    }
+
+    static string DescribeEditor()
+    {
+        return string.Join(" | ", Host.GuiLabels.Take(12)) + "\n" + (File.Exists(editor.levelPath) ? File.ReadAllText(editor.levelPath) : "(not saved yet)");
     }
 
     public static LevelConfig LoadLevel(string path)

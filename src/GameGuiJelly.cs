@@ -8,6 +8,7 @@ public class GameGuiJelly : MonoBehaviour
 {
     public static GameGuiJelly instance;
     public TargetItem targetItemPrefab;
+    public Minimap minimapPrefab;
     public GameObject timeMovesPanel;
     public UILabel movesLabel;
     public PassedTimeCountDown timeLeft;

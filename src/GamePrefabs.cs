@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>The prefabs the board and the editor build their objects from.</summary>
@@ -16,13 +15,26 @@ public class GamePrefabs : MonoBehaviour
     public GameObject Collector;
     public GameObject chocolate;
     public GameObject[] playingObjectBackPrefab;
+    public GameObject[] cells;
 
     private void Awake()
     {
         instance = this;
     }
 
-    public GameObject GetPrefab(CellKind cellKind, bool forEditor) { throw new NotImplementedException(); }
-    public GameObject GetPrefab(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }
-    public Texture2D GetEditorTexture(ItemKind itemKind, ColorKind color, bool forEditor) { throw new NotImplementedException(); }
+    public GameObject GetPrefab(CellKind cellKind, bool forEditor)
+    {
+        return Utils.GetArrayElement(cells, (int) cellKind, false);
+    }
+
+    public GameObject GetPrefab(ItemKind itemKind, ColorKind color, bool forEditor)
+    {
+        return PrefabLibrary.Get(itemKind, color);
+    }
+
+    /// <summary>There are no textures made for the editor here: it renders one from the prefab.</summary>
+    public Texture2D GetEditorTexture(ItemKind itemKind, ColorKind color, bool forEditor)
+    {
+        return null;
+    }
 }

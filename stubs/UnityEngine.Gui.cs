@@ -66,7 +66,8 @@ namespace UnityEngine
 
         public static void Label(Rect position, GUIContent content) { if (content.text != null) drawn.Add(content.text); }
 
-        public static bool Button(Rect position, string text) { drawn.Add(text); return Hit(position); }
+        /// <summary>True when the host clicks inside the rectangle, or clicks the caption (when it has one).</summary>
+        public static bool Button(Rect position, string text) { return text.Length > 0 && HitCaption(text) || Hit(position); }
 
         public static string TextField(Rect position, string text)
         {
