@@ -247,6 +247,12 @@ public static class Program
             text.Append("  Time left " + Mathf.Max(0, Mathf.FloorToInt(game.TimeLimit - game.passedTime)));
         foreach (ItemCount goal in The.level.TargetCandies)
             text.Append("  " + goal.ItemKind + goal.Color + " " + Mathf.Max(0, goal.Count));
+        if (The.level.WinCondition == WinCondition.DestroyAllJelly)
+            text.Append("  Jelly " + game.TotalNoOfJellies);
+        if (The.level.WinCondition == WinCondition.DestroyAllChocolate)
+            text.Append("  Chocolate " + game.TotalNoOfChocolate);
+        if (The.level.WinCondition == WinCondition.DestroyAllMovingJelly)
+            text.Append("  MovingJelly " + game.TotalNoOfMovingJellies);
         text.AppendLine();
         if (game.cells != null)
         {
