@@ -39,6 +39,7 @@ public static class GameScene
         logic.TopBorder = Child(logic.Board.gameObject, "TopBorder").transform;
         logic.BottomBorder = Child(logic.Board.gameObject, "BottomBorder").transform;
         logic.prefabConfig = prefabConfig;
+        logic.DevLevel = level;
         go.SetActive(true);
         return go;
     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,21 @@ public class BoardRuleTests
         CandyObject above = game.GetCell(2, 2).candy;
         PlayHelper.Run("drag 1,6 2,6 3,6");
         Assert.Same(above, game.GetCell(2, 4).candy);
+    }
+
+    [Fact]
+    public void ScoreChangedFromOutsideMarksTheGameHackedAndWinsNothing()
+    {
+        GameLogic game = PlayHelper.Start(PlayHelper.Data("win.json"));
+        PlayHelper.Run("click Play");
+        FieldInfo masked = typeof(pint).GetField("masked", BindingFlags.Instance | BindingFlags.NonPublic);
+        object score = game.score;
+        masked.SetValue(score, (int) masked.GetValue(score) ^ 1);
+        game.score = (pint) score;
+        Host.Run(0.5f);
+        Assert.True(PintHelper.WasHacked);
+        PlayHelper.Run("drag 0,0 0,1 0,2");
+        Assert.False(game.gameFinished);
     }
 
     [Fact]

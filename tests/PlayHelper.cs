@@ -33,6 +33,7 @@ public static class PlayHelper
         The.setup = setup;
         The.gameLogicAbstract = null;
         GlobalSetup.bot = false;
+        PintHelper.WasHacked = PintHelper.tampered = false;
         UnityEngine.Random.seed = seed;
         GameScene.Build(Program.LoadLevel(levelFile), gameKind);
         Program.Settle();
