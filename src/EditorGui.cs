@@ -148,59 +148,56 @@ public abstract class EditorGui
     /// <summary>Goal entries: kind, colour and count of each, and buttons to add and remove them.</summary>
     protected void EditItemCount(string label, List<ItemCount> items)
     {
-        GUILayout.Label(label);
-        for (int i = 0; i < items.Count; i++)
-        {
-            ItemCount item = items[i];
-            string name = label + " " + (i + 1);
-            if (GUILayout.Button(name + ": " + item.ItemKind))
-                item.ItemKind = Next(item.ItemKind, GetAllowedItemKindsForTarget());
-            else if (HasColor(item.ItemKind) && GUILayout.Button(name + " colour: " + item.Color))
-                item.Color = Next(item.Color);
-            else if (EditCount(name + " count", ref item.Count))
-            {
-            }
-            else if (GUILayout.Button(name + " remove"))
-                items.RemoveAt(i);
-            else
-                continue;
-            save();
-            return;
-        }
-        if (GUILayout.Button(label + " add"))
-        {
-            items.Add(new ItemCount { ItemKind = ItemKind.Normal, Count = 1 });
-            save();
-        }
+        EditItems(label, items, (name, item) => EditKind(name, ref item.ItemKind, ref item.Color) || EditCount(name + " count", ref item.Count),
+            () => new ItemCount { ItemKind = ItemKind.Normal, Count = 1 });
     }
 
     /// <summary>Generator entries: kind, colour, count and interval of each, and buttons to add and remove them.</summary>
     protected void EditItemGenerator(string label, List<ItemGeneratorConfig> items)
     {
+        EditItems(label, items, (name, item) => EditKind(name, ref item.ItemKind, ref item.ColorKind)
+            || EditCount(name + " count", ref item.Count) || EditCount(name + " interval", ref item.Interval),
+            () => new ItemGeneratorConfig { ItemKind = ItemKind.Normal, Count = 1, Interval = 1 });
+    }
+
+    /// <summary>Each entry edited by editItem, with a button to remove it, and a button to add one; a change is saved.</summary>
+    private void EditItems<T>(string label, List<T> items, Func<string, T, bool> editItem, Func<T> newItem)
+    {
         GUILayout.Label(label);
         for (int i = 0; i < items.Count; i++)
         {
-            ItemGeneratorConfig item = items[i];
             string name = label + " " + (i + 1);
-            if (GUILayout.Button(name + ": " + item.ItemKind))
-                item.ItemKind = Next(item.ItemKind, GetAllowedItemKindsForTarget());
-            else if (HasColor(item.ItemKind) && GUILayout.Button(name + " colour: " + item.ColorKind))
-                item.ColorKind = Next(item.ColorKind);
-            else if (EditCount(name + " count", ref item.Count) || EditCount(name + " interval", ref item.Interval))
+            bool changed = editItem(name, items[i]);
+            if (!changed && GUILayout.Button(name + " remove"))
             {
-            }
-            else if (GUILayout.Button(name + " remove"))
                 items.RemoveAt(i);
-            else
-                continue;
-            save();
-            return;
+                changed = true;
+            }
+            if (changed)
+            {
+                save();
+                return;
+            }
         }
         if (GUILayout.Button(label + " add"))
         {
-            items.Add(new ItemGeneratorConfig { ItemKind = ItemKind.Normal, Count = 1, Interval = 1 });
+            items.Add(newItem());
             save();
         }
+    }
+
+    /// <summary>The entry's kind among those allowed for targets, and its colour where the kind has one.</summary>
+    private bool EditKind(string name, ref ItemKind itemKind, ref ColorKind color)
+    {
+        if (GUILayout.Button(name + ": " + itemKind))
+        {
+            itemKind = Next(itemKind, GetAllowedItemKindsForTarget());
+            return true;
+        }
+        if (!HasColor(itemKind) || !GUILayout.Button(name + " colour: " + color))
+            return false;
+        color = Next(color);
+        return true;
     }
 
     private static bool EditCount(string name, ref int value)
