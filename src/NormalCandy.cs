@@ -5,21 +5,17 @@ public class NormalCandy : BaseColorCandy
 {
     public BurnEffect burnEffect;
 
+    // The start items that are normal candies carrying an effect, and their effects.
+    private static readonly ItemKind[] EffectKinds = { ItemKind.VericalEffect, ItemKind.HorizontalEffect, ItemKind.QuadEffect, ItemKind.StarEffect };
+    private static readonly BurnEffect[] Effects = { BurnEffect.Vertical, BurnEffect.Horizontal, BurnEffect.Quad, BurnEffect.Star };
+
+    /// <summary>Normal without an effect; a mix of effects counts as a star.</summary>
     public override ItemKind GetKind()
     {
-        switch (burnEffect)
-        {
-            case BurnEffect.None:
-                return ItemKind.Normal;
-            case BurnEffect.Vertical:
-                return ItemKind.VericalEffect;
-            case BurnEffect.Horizontal:
-                return ItemKind.HorizontalEffect;
-            case BurnEffect.Quad:
-                return ItemKind.QuadEffect;
-            default:
-                return ItemKind.StarEffect;
-        }
+        if (burnEffect == BurnEffect.None)
+            return ItemKind.Normal;
+        int index = Array.IndexOf(Effects, burnEffect);
+        return index < 0 ? ItemKind.StarEffect : EffectKinds[index];
     }
 
     public override bool FitColor(ColorKind checkColor)
@@ -40,18 +36,7 @@ public class NormalCandy : BaseColorCandy
     /// <summary>The effect a start item of this kind carries.</summary>
     public static BurnEffect GetEffect(ItemKind itemKind)
     {
-        switch (itemKind)
-        {
-            case ItemKind.VericalEffect:
-                return BurnEffect.Vertical;
-            case ItemKind.HorizontalEffect:
-                return BurnEffect.Horizontal;
-            case ItemKind.QuadEffect:
-                return BurnEffect.Quad;
-            case ItemKind.StarEffect:
-                return BurnEffect.Star;
-            default:
-                return BurnEffect.None;
-        }
+        int index = Array.IndexOf(EffectKinds, itemKind);
+        return index < 0 ? BurnEffect.None : Effects[index];
     }
 }
