@@ -26,9 +26,7 @@ public class GuiBase
         TextAnimation animation = go.AddComponent<TextAnimation>();
         animation.timer = new Timer(time);
         animation.onFinish = onFinish;
-        GameObject background = new GameObject("Background");
-        background.transform.parent = go.transform;
-        background.AddComponent<WindowBackgroundCloser>().closeOnClick = true;
+        IngamePopup.AddBackground(go);
     }
 
     public static void SpawnColoredText(Vector3 position, int scores, int colorIndex)

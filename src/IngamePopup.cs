@@ -41,9 +41,7 @@ public class IngamePopup : MonoBehaviour
         popup.onClose = onClose;
         popup.text = go.AddComponent<UILabel>();
         popup.text.text = message;
-        GameObject background = new GameObject("Background");
-        background.transform.parent = go.transform;
-        background.AddComponent<WindowBackgroundCloser>().closeOnClick = true;
+        AddBackground(go);
         foreach (KeyValuePair<string, Action> button in buttons)
         {
             GameObject buttonObject = new GameObject(button.Key);
@@ -59,6 +57,14 @@ public class IngamePopup : MonoBehaviour
         }
         shown.Add(popup);
         return popup;
+    }
+
+    /// <summary>Puts a background under owner that closes it when clicked.</summary>
+    internal static void AddBackground(GameObject owner)
+    {
+        GameObject background = new GameObject("Background");
+        background.transform.parent = owner.transform;
+        background.AddComponent<WindowBackgroundCloser>().closeOnClick = true;
     }
 
     protected static KeyValuePair<string, Action> Button(string captionKey, Action action)
