@@ -14,10 +14,7 @@ public static class StatisticCollector
     {
         if (The.setup == null || !The.setup.statisticEnabled)
             return;
-        if (stat.url != null)
-            Server.WrapRequest(stat);
-        else
-            stats.Add(stat);
+        stats.Add(stat);
     }
 
     public static void Apply()
