@@ -299,24 +299,31 @@ namespace UnityEngine
 
     static class Messages
     {
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         public static void Send(object target, string methodName)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            MethodInfo m = Find(target.GetType(), methodName);
+            if (m == null) return;
+            try
             {
-                var m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (m == null) continue;
-                try
-                {
-                    object result = m.Invoke(target, null);
-                    if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
-                }
-                catch (TargetInvocationException ex)
-                {
-                    // As in Unity, an exception in a message is logged and the frame goes on.
-                    Debug.LogError(ex.InnerException);
-                }
-                return;
+                object result = m.Invoke(target, null);
+                if (result is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
             }
+            catch (TargetInvocationException ex)
+            {
+                // As in Unity, an exception in a message is logged and the frame goes on.
+                Debug.LogError(ex.InnerException);
+            }
+        }
+
+        /// <summary>The most derived parameterless method of that name, whatever its access; looked up once per type.</summary>
+        static MethodInfo Find(Type type, string methodName)
+        {
+            if (methods.TryGetValue((type, methodName), out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                found = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            return methods[(type, methodName)] = found;
         }
     }
 
