@@ -685,6 +685,7 @@ public class GameLogic : GameLogicAbstract
 
         CheckBurn();
         MovingJelly.CheckMovingJelly();
+        GameGuiJelly.instance.Sync();
         Chocolate.CheckChocolate();
 
         CheckWin();

@@ -16,16 +16,22 @@ public class PiecesTests
     [Theory]
     [InlineData("goal-jelly.json", "drag 0,0 0,1 0,2")]
     [InlineData("goal-chocolate.json", "drag 0,0 0,1 0,2")]
-    [InlineData("goal-movingjelly.json", "drag 0,0 0,1 0,2")]
+    [InlineData("goal-movingjelly.json", "drag 0,0 0,1 0,2", "drag 1,0 2,1 1,2")]
     [InlineData("goal-collect.json", "drag 0,1 0,2 1,2")]
     [InlineData("goal-show.json", "drag 0,0 0,1 0,2")]
     [InlineData("goal-timed.json", "drag 0,0 0,1 0,2")]
     [InlineData("goal-targets.json", "drag 0,0 0,1 1,2")]
-    public void EachGoalIsWonWhenItsCountIsDone(string level, string move)
+    public void EachGoalIsWonWhenItsCountIsDone(string level, params string[] moves)
     {
         GameLogic game = Play(level);
         Assert.False(game.gameFinished);
-        PlayHelper.Run(move);
+        var movingJellyPanel = GameGuiJelly.instance.destroyAllMovingJellyPanel.GetComponent<DestroyAllMovingJellyPanel>();
+        foreach (string move in moves)
+        {
+            PlayHelper.Run(move);
+            if (level == "goal-movingjelly.json")
+                Assert.Equal(game.TotalNoOfMovingJellies.ToString(), movingJellyPanel.count.text);
+        }
         Assert.StartsWith("Level complete!", PlayHelper.WaitForPopup().text.text);
     }
 
