@@ -22,4 +22,9 @@ public struct pfloat
     {
         return p.GetValue();
     }
+
+    public override string ToString()
+    {
+        return GetValue().ToString();
+    }
 }

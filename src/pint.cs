@@ -23,4 +23,9 @@ public struct pint
             PintHelper.tampered = true;
         return value;
     }
+
+    public override string ToString()
+    {
+        return ((int) this).ToString();
+    }
 }

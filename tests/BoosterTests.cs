@@ -24,9 +24,9 @@ public class BoosterTests
     {
         GameLogic game = Start("boosters.json");
         Use(SpellKind.AddMoves);
-        Assert.Equal(25, (int) game.MoveLimit);
+        Assert.Equal("25", game.MoveLimit.ToString());
         Use(SpellKind.AddTime);
-        Assert.Equal(115f, (float) game.TimeLimit);
+        Assert.Equal("115", game.TimeLimit.ToString());
         Use(SpellKind.TimeFreeze);
         float before = game.passedTime;
         Host.Run(2);
