@@ -223,7 +223,10 @@ public static class Program
         return null;
     }
 
-    /// <summary>Runs frames until the board has stood ready for a second, or 30 seconds passed.</summary>
+    /// <summary>
+    /// Runs frames until the board has stood ready for a second, with input free or a popup open,
+    /// or 30 seconds passed.
+    /// </summary>
     public static void Settle()
     {
         float still = 0, total = 0;
@@ -231,7 +234,8 @@ public static class Program
         {
             Host.Step();
             total += Time.deltaTime;
-            bool ready = The.gameLogic != null && The.gameLogic.cells != null && The.gameLogic.IsReady() && The.gameLogic.IsUnlocked();
+            bool ready = The.gameLogic != null && The.gameLogic.cells != null && The.gameLogic.IsReady()
+                && (IngamePopup.PopupsShown() || The.gameLogic.IsUnlocked() && !The.gameLogic.IsInputLocked());
             still = ready ? still + Time.deltaTime : 0;
         }
     }

@@ -84,7 +84,6 @@ public class PlayLevelTests
         GameLogic game = PlayHelper.Start(PlayHelper.Data("win.json"));
         PlayHelper.Run("click Play");
         PlayHelper.Run("drag 0,0 0,1 0,2");
-        PlayHelper.WaitForPopup();
 
         Assert.True(game.gameFinished);
         Assert.Equal(3, (int) game.moves);
