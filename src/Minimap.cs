@@ -101,8 +101,8 @@ public class Minimap : MinimapAbstract {
 		cells.Clear();
 		// Also destroys any remaining children of the panel, which is this object itself when
 		// mapPanel is unset.
-		foreach (Transform item in GetMapPanel().transform) {
-			NGUITools.DestroyImmediate(item.gameObject);
+		for (int i = GetMapPanel().transform.childCount - 1; i >= 0; i--) {
+			NGUITools.DestroyImmediate(GetMapPanel().transform.GetChild(i).gameObject);
 		}
 	}
 }

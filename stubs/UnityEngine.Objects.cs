@@ -233,7 +233,9 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
 
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+        // By index, as Unity's does: destroying a child in the loop moves the next one into its
+        // place, which the loop then skips.
+        public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
     }
 
     public class MonoBehaviour : Behaviour

@@ -120,6 +120,12 @@ public class EditorTests : IDisposable
         CellConfigSprite jelly = sprites.Single(s => s.cellConfig.cellKind == CellKind.Jelly2);
         Assert.Equal("Jelly2", jelly.block.spriteName);
         Assert.Equal("CageBlue", jelly.item.spriteName);
+
+        // A panel that already holds objects is cleared of them all before the map is drawn.
+        for (int i = 0; i < 3; i++)
+            new GameObject("Old").transform.parent = GameGuiJelly.instance.minimapPrefab.transform;
+        MissionPopup.ShowPopup(The.level, () => { });
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Minimap>().Last().transform.childCount);
     }
 
     [Fact]
