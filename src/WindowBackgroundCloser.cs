@@ -143,11 +143,11 @@ public class WindowBackgroundCloser : ScreenSizeListener {
 	}
 
     /// <summary>
-    /// Removes box colliders one at a time until only one is left under this object.
+    /// Removes box colliders one at a time until only the first, this object's own, is left.
     /// </summary>
     public void DestroyColliderClones() {
         while (gameObject.GetComponentsInChildren<BoxCollider>().Length > 1) {
-            DestroyImmediate(gameObject.GetComponentInChildren<BoxCollider>());
+            DestroyImmediate(gameObject.GetComponentsInChildren<BoxCollider>()[1]);
         }
     }
 

@@ -136,6 +136,12 @@ public class BoosterTests
         Assert.Equal(7f / (600f / 1280f) * (800f / 1280f), Camera.main.orthographicSize, 3);
         Assert.Equal(1800, background.width);
 
+        GameObject clone = new GameObject("Clone");
+        clone.transform.parent = background.transform;
+        clone.AddComponent<BoxCollider>();
+        background.GetComponent<WindowBackgroundCloser>().DestroyColliderClones();
+        Assert.Same(background.GetComponent<BoxCollider>(), background.GetComponentsInChildren<BoxCollider>().Single());
+
         PlayHelper.Run("background");
         Assert.Null(PlayHelper.Popup());
         Assert.True(The.gameLogic.gameStarted);
