@@ -1021,8 +1021,9 @@ public class GameLogic : GameLogicAbstract
         // candy into a line candy that flies in from the moves panel. Candies are converted in
         // batches of up to five, with the gap shrinking by 10% each time (0.25 s, 0.225 s, 0.2025
         // s...). MakeMove counts each conversion as a move, and WaitForCrash clears the board
-        // between batches.
-        while (moves < MoveLimit)
+        // between batches. A batch that finds no candy to convert at its start ends the spending.
+        bool candiesLeft = true;
+        while (candiesLeft && moves < MoveLimit)
         {
             float delay = 0.25f;
             for (int i = 0; i < 5; i++)
@@ -1067,6 +1068,7 @@ public class GameLogic : GameLogicAbstract
                 }
                 else
                 {
+                    candiesLeft = i > 0;
                     break;
                 }
             }

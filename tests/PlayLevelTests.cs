@@ -94,5 +94,11 @@ public class PlayLevelTests
 
         PlayHelper.Run("click Continue");
         Assert.True(The.gameLogic == null);
+
+        // With no plain candy left to spend the leftover moves on, the level still completes.
+        PlayHelper.Start(PlayHelper.Data("win-empty.json"));
+        PlayHelper.Run("click Play");
+        PlayHelper.Run("drag 0,0 0,1 0,2");
+        Assert.StartsWith("Level complete!", PlayHelper.WaitForPopup().text.text);
     }
 }
