@@ -29,8 +29,7 @@ public class LevelsStatus
         if (levelsJson != null)
         {
             result.levels = new Dictionary<Campaign, CampaignInfo>();
-            // Keys are enum names; any key that fails to parse maps to Campaign.None, and a second
-            // such key throws on Add because the key is a duplicate.
+            // Keys are enum names; a key that fails to parse is logged and skipped.
             foreach (var pair in levelsJson)
             {
                 Campaign campaign = Campaign.None;
@@ -43,6 +42,7 @@ public class LevelsStatus
                 catch (Exception e)
                 {
                     Debug.LogError("Enum parse error " + e);
+                    continue;
                 }
                 // A value that is not an object may give a null Obj, so the stored CampaignInfo
                 // can be null.
