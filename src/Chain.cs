@@ -201,7 +201,7 @@ public static class Chain
 					if(harvestCandy != null)
 					{
 						// The fall direction follows the chain's horizontal step; the step to the
-						// next candy overrides the step from the previous one.
+						// next chain candy overrides the step from the previous one.
 						if (lastCell != null && lastCell.column < candy.Cell.column)
 						{
 							harvestCandy.fallDirection = FallDirection.Right;
@@ -210,7 +210,7 @@ public static class Chain
 						{
 							harvestCandy.fallDirection = FallDirection.Left;
 						}
-						if(i + 1 < burned.Count)
+						if(i + 1 < burned.Count && burned[i + 1].burnKind == BurnKind.Direct)
 						{
 							if(candy.Cell.column < burned[i + 1].candy.Cell.column)
 							{
