@@ -7,7 +7,7 @@ public class AutomaticPrefabSpawner : MonoBehaviour {
                 Debug.LogWarning("Prefab not set for AutomaticPrefabSpawner");
                 return;
             }
-            GameObject newVersion = Instantiate(prefab, transform.position, transform.rotation) as GameObject;
+            GameObject newVersion = Instantiate(prefab, transform.position, transform.rotation);
             if (transform.parent) {
                 newVersion.transform.parent = transform.parent;
             }

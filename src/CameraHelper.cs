@@ -30,7 +30,7 @@ public class CameraHelper : ScreenSizeListener {
 
     private void UpdateCameraSize() {
         //настраиваем камеру
-        float scaleFactor = ((float)width / (float)height);
+        float scaleFactor = (float)width / height;
         // Если цсп получилось больше, чем на устройстве
         float cameraScaleFactor = GetScreenKoef();
         float cameraOrthographicSize;

@@ -150,7 +150,7 @@ public static class Chain
 		UnityEngine.Vector2 direction = to - from;
 		var degrees = UnityEngine.Mathf.Atan2(direction.y, direction.x) * 180 / UnityEngine.Mathf.PI;
 		var rotation = UnityEngine.Quaternion.AngleAxis(degrees, UnityEngine.Vector3.forward); 
-		var line = UnityEngine.Object.Instantiate(GamePrefabs.instance.linePrefab, origin, rotation) as UnityEngine.Transform;
+		var line = UnityEngine.Object.Instantiate(GamePrefabs.instance.linePrefab, origin, rotation);
 		lines.Add(line);
 	}
 	private static void RemoveLineSegment(int i)
@@ -300,7 +300,7 @@ public static class Chain
 	{
 		// Bonus effects start at the candy that burned last.
 		var origin = burned[burned.Count - 1].candy.transform.position;
-		var effect = UnityEngine.Object.Instantiate(GamePrefabs.instance.bonusEffect, origin, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+		var effect = UnityEngine.Object.Instantiate(GamePrefabs.instance.bonusEffect, origin, UnityEngine.Quaternion.identity);
 		effect.transform.parent = The.gameLogic.Board.transform;
 		effect.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
 		burnEffects.Add(new BurnCandyLineEffect(){origin = origin, effectObject = effect});

@@ -37,7 +37,7 @@ public class ChallengeEvent: SpecialEvent
         {
             string rewardTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("rewardType"));
             if(rewardTypeStr != string.Empty)
-                result.rewardType = (RewardType) (int) Enum.Parse(typeof(RewardType), rewardTypeStr);
+                result.rewardType = (RewardType) Enum.Parse(typeof(RewardType), rewardTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
@@ -49,7 +49,7 @@ public class ChallengeEvent: SpecialEvent
         {
             string eventTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("eventType"));
             if(eventTypeStr != string.Empty)
-                result.eventType = (SpecialEventType) (int) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
+                result.eventType = (SpecialEventType) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }

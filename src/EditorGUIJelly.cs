@@ -239,7 +239,7 @@ public class EditorGuiJelly : EditorGui
     /// </summary>
     protected override void EditCells(Vector2 rectSize, int headerSize)
     {
-        int cellSize = (int)Mathf.RoundToInt(70 * cellScale);
+        int cellSize = Mathf.RoundToInt(70 * cellScale);
         int controlColumns = 7;
         int controlsSize = cellSize * controlColumns;
         if (currentMode == LevelEditorMode.Palette)

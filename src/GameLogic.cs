@@ -74,7 +74,7 @@ public class GameLogic : GameLogicAbstract
 
     internal int TotalNoOfChocolate
     {
-        get { return (int) totalNoOfChocolate; }
+        get { return totalNoOfChocolate; }
         set
         {
             totalNoOfChocolate = value;
@@ -85,7 +85,7 @@ public class GameLogic : GameLogicAbstract
 
     internal int TotalNoOfJellies
     {
-        get { return (int) totalNoOfJellies; }
+        get { return totalNoOfJellies; }
         set
         {
             totalNoOfJellies = value;
@@ -96,7 +96,7 @@ public class GameLogic : GameLogicAbstract
 
     internal int TotalNoOfMovingJellies
     {
-        get { return (int) totalNoOfMovingJellies; }
+        get { return totalNoOfMovingJellies; }
         set
         {
             totalNoOfMovingJellies = value;
@@ -157,13 +157,13 @@ public class GameLogic : GameLogicAbstract
 
         originalCandiesHolderPosition = CandiesHolder.localPosition;
 
-        GameObject go = (GameObject) GameObject.Instantiate(level.gameObject);
+        GameObject go = GameObject.Instantiate(level.gameObject);
         The.levelAbstract = go.GetComponent<LevelConfig>();
 
         The.level.Check();
         // Limits come from the level, adjusted by dynamic difficulty.
         MoveLimit = GlobalLogic.GetLimitUsingDynamicDifficulty(The.level, The.level.MoveLimit);
-        TimeLimit = (float) GlobalLogic.GetLimitUsingDynamicDifficulty(The.level, The.level.TimeLimit);
+        TimeLimit = GlobalLogic.GetLimitUsingDynamicDifficulty(The.level, The.level.TimeLimit);
 
 
         // The list itself is new, but its entries are shared with The.level.TargetCandies.
@@ -1110,9 +1110,9 @@ public class GameLogic : GameLogicAbstract
                     isFirstTime = true;
 
                 // Whether this is the first clear is read before the level is marked completed.
-                ProgressLogic.SetLevelCompleted(The.level.Campaign, The.level.Index, (int) score);
+                ProgressLogic.SetLevelCompleted(The.level.Campaign, The.level.Index, score);
                 var starCount = ProgressLogic.GetStars(The.level);
-                LevelStat.CollectLevelStat(The.level.IndexTotal, (int) score, starCount, string.Empty, true, !isFirstTime,
+                LevelStat.CollectLevelStat(The.level.IndexTotal, score, starCount, string.Empty, true, !isFirstTime,
                     UsedBoostersCount(), startingRubies, Wealth.Get(WealthType.RUBIES) - startingRubies,
                     Wealth.Get(WealthType.RUBIES));
             }

@@ -37,7 +37,7 @@ public class LevelsStatus
                 {
                     string enumStr = Utils.DecodeEncodedNonAsciiCharacters(pair.Key);
                     if (enumStr != String.Empty)
-                        campaign = (Campaign)(int)Enum.Parse(typeof(Campaign), enumStr);
+                        campaign = (Campaign)Enum.Parse(typeof(Campaign), enumStr);
                 }
                 catch (Exception e)
                 {

@@ -34,7 +34,7 @@ public class SaleEvent: SpecialEvent
         {
             string eventTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("eventType"));
             if(eventTypeStr != string.Empty)
-                result.eventType = (SpecialEventType) (int) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
+                result.eventType = (SpecialEventType) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }

@@ -9,7 +9,7 @@ public class ScoresPanel : TargetItem
 	{
 		// The count being tracked is the score, so currentCount only stays at 0 or below while no
 		// score is made.
-		newCount = (int)The.gameLogic.score;
+		newCount = The.gameLogic.score;
 	}
 	
 	public override void SyncLabels()
@@ -18,7 +18,7 @@ public class ScoresPanel : TargetItem
 		{
 			// Both labels show "score/target"; the zero color applies only while the score is not
 			// above 0.
-			ScorePanel.SetScore(score, (int)The.gameLogic.score, "{0}/"+The.level.TargetScore);
+			ScorePanel.SetScore(score, The.gameLogic.score, "{0}/"+The.level.TargetScore);
 			if (currentCount <= 0)
 				score.color = colorZero;
 			else
@@ -26,7 +26,7 @@ public class ScoresPanel : TargetItem
         }
         if (count != null)
         {
-			ScorePanel.SetScore(count, (int)The.gameLogic.score, "{0}/"+The.level.TargetScore);
+			ScorePanel.SetScore(count, The.gameLogic.score, "{0}/"+The.level.TargetScore);
 			if (currentCount <= 0)
 				count.color = colorZero;
 			else

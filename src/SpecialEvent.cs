@@ -32,7 +32,7 @@ public class SpecialEvent: RequestDecoder<SpecialEvent>
         {
             string eventTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("eventType"));
             if(eventTypeStr != string.Empty)
-                result.eventType = (SpecialEventType) (int) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
+                result.eventType = (SpecialEventType) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }

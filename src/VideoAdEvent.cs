@@ -42,7 +42,7 @@ public class VideoAdEvent: SpecialEvent
         {
             string rewardTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("rewardType"));
             if(rewardTypeStr != string.Empty)
-                result.rewardType = (RewardType) (int) Enum.Parse(typeof(RewardType), rewardTypeStr);
+                result.rewardType = (RewardType) Enum.Parse(typeof(RewardType), rewardTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
@@ -57,7 +57,7 @@ public class VideoAdEvent: SpecialEvent
         {
             string adTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("adType"));
             if(adTypeStr != string.Empty)
-                result.adType = (AdType) (int) Enum.Parse(typeof(AdType), adTypeStr);
+                result.adType = (AdType) Enum.Parse(typeof(AdType), adTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
@@ -70,7 +70,7 @@ public class VideoAdEvent: SpecialEvent
         {
             string eventTypeStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("eventType"));
             if(eventTypeStr != string.Empty)
-                result.eventType = (SpecialEventType) (int) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
+                result.eventType = (SpecialEventType) Enum.Parse(typeof(SpecialEventType), eventTypeStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
