@@ -16,13 +16,13 @@ public class BoardTouch
 			float minDistance = float.MaxValue;
 			
 			Cell targetCell = null;
-			Cell[,] c = The.gameLogic.cells;
+			Cell[,] cells = The.gameLogic.cells;
 
-			int sw = c.GetLength (0);
-            int sh = c.GetLength (1);
-			for (int i = 0; i < sw; i++) {
-				for (int j = 0; j < sh; j++) {
-					targetCell = c[i,j];
+			int rowCount = cells.GetLength (0);
+            int columnCount = cells.GetLength (1);
+			for (int i = 0; i < rowCount; i++) {
+				for (int j = 0; j < columnCount; j++) {
+					targetCell = cells[i,j];
 				
 					// Only candies that can start a chain are candidates, so empty cells are
 					// skipped.

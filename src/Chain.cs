@@ -276,20 +276,20 @@ public static class Chain
 	
 	private static void AddEffectToCandies(List<BurnedCandy> burned)
 	{
-		int type2Count = 0;
+		int directCount = 0;
 		foreach(var burn in burned)
 		{
 			if(burn.burnKind == BurnKind.Direct)
 			{
-				type2Count++;
+				directCount++;
 			}
 		}
 		// 7 to 14 direct candies give one bonus effect, 15 or more give three.
-		if(type2Count >= 7)
+		if(directCount >= 7)
 		{
 			AddBurnEffect(burned);
 		}
-		if(type2Count >= 15)
+		if(directCount >= 15)
 		{
 			AddBurnEffect(burned);
 			AddBurnEffect(burned);
@@ -330,16 +330,16 @@ public static class Chain
 		return normalCandies;
 	}
 	
-	public static List<BurnedCandy> GetBurnedCandies(List<CandyObject> chain1, bool checkLimit)
+	public static List<BurnedCandy> GetBurnedCandies(List<CandyObject> chain, bool checkLimit)
 	{
 		List<BurnedCandy> burned = new List<BurnedCandy>();
 		
 		var stackEffect = BurnEffect.None;
 		// Effects of the whole chain stack into one mask. A repeated Vertical is turned into
 		// Horizontal (and the reverse), so two line candies of the same kind give a cross.
-		for(int i = 0; i < chain1.Count; i++)
+		for(int i = 0; i < chain.Count; i++)
 		{
-			var candyObject = chain1[i];
+			var candyObject = chain[i];
 			var burnEffect = candyObject.Cell.GetBurnEffect();
 			if((stackEffect & BurnEffect.Vertical) != 0 && burnEffect == BurnEffect.Vertical)
 			{
@@ -352,18 +352,18 @@ public static class Chain
 			stackEffect |= burnEffect;
 		}
 
-		for(int i = 0; i < chain1.Count; i++)
+		for(int i = 0; i < chain.Count; i++)
 		{
-			var candyObject = chain1[i];
+			var candyObject = chain[i];
 			AddToBurnedDirect(burned, candyObject, i);
 		}
 		// The stacked effect fires only from the last cell, and only when the chain holds 3 or
 		// more candies while checkLimit is set; direct candies are listed either way.
-		if(chain1.Count >= (checkLimit ? 3 : 1))
+		if(chain.Count >= (checkLimit ? 3 : 1))
 		{
-			var last = chain1[chain1.Count - 1].Cell;
+			var last = chain[chain.Count - 1].Cell;
 			// Splash order starts at the last chain index, so splash burns follow the direct ones.
-			CalculateBurned(burned, stackEffect, last, chain1.Count - 1);
+			CalculateBurned(burned, stackEffect, last, chain.Count - 1);
 		}
 		return burned;
 	}

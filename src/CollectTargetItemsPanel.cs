@@ -13,15 +13,15 @@ public class CollectTargetItemsPanel : MonoBehaviour
         if (items == null)
         {
             items = new List<TargetItem>();
-            List<ItemCount> tests = The.level.TargetCandies;
-            int itemCount = tests.Count;
+            List<ItemCount> targetCandies = The.level.TargetCandies;
+            int total = targetCandies.Count;
             int counter = 0;
-            foreach (ItemCount itemCount1 in tests)
+            foreach (ItemCount itemCount in targetCandies)
             {
                 TargetItem item = NGUITools.AddChild(gameObject, GameGuiJelly.instance.targetItemPrefab.gameObject).GetComponent<TargetItem>();
-                item.SetItemCount(itemCount1, gameObject);
+                item.SetItemCount(itemCount, gameObject);
                 // Passes the total so each item can place itself by index among all targets.
-                item.SetPosition(counter, itemCount);
+                item.SetPosition(counter, total);
                 items.Add(item);
                 counter++;
             }

@@ -5,13 +5,13 @@ using UnityEngine;
 
 /// <summary>
 /// Level editor for jelly boards: builds the brush palette, paints cells, and edits rows, lives and
-/// tutorial steps of a LevelConfig held in level2.
+/// tutorial steps of a LevelConfig held in levelConfig.
 /// </summary>
 public class EditorGuiJelly : EditorGui
 {
     private Section section = new Section();
 
-    internal LevelConfig level2;
+    internal LevelConfig levelConfig;
 
     protected override Section currentSection
     {
@@ -167,7 +167,7 @@ public class EditorGuiJelly : EditorGui
     protected override void EditOptionCustom()
     {
         // Column count is kept between 1 and 7, matching the 7-column default of new levels.
-        IntField("EditorNumberOfColumns", ref level2.numberOfColumns, x => Mathf.Clamp(x, 1, 7), true);
+        IntField("EditorNumberOfColumns", ref levelConfig.numberOfColumns, x => Mathf.Clamp(x, 1, 7), true);
     }
 
     /// <summary>
@@ -191,10 +191,10 @@ public class EditorGuiJelly : EditorGui
 
     protected override void EditOptionsPostCustom()
     {
-        EditItemCount("TargetCandies", level2.TargetCandies);
-        EditItemGenerator("ItemGenerator", level2.ItemGenerator);
+        EditItemCount("TargetCandies", levelConfig.TargetCandies);
+        EditItemGenerator("ItemGenerator", levelConfig.ItemGenerator);
         GUILayout.Label(Localization.Get("Follow"));
-        EditItemKind(ref level2.follow);
+        EditItemKind(ref levelConfig.follow);
     }
 
     public override List<ItemKind> GetAllowedItemKindsForTarget()
@@ -245,13 +245,13 @@ public class EditorGuiJelly : EditorGui
         if (currentMode == LevelEditorMode.Palette)
         {
             DrawPalette(cellSize, controlsSize, controlColumns, rectSize);
-            scrollPosition = GUI.BeginScrollView(new Rect(0, headerSize, rectSize.x - controlsSize, rectSize.y - headerSize), scrollPosition, new Rect(0, 0, MaxNumberOfColumns * cellSize, level2.numberOfRows * cellSize), false, false);
+            scrollPosition = GUI.BeginScrollView(new Rect(0, headerSize, rectSize.x - controlsSize, rectSize.y - headerSize), scrollPosition, new Rect(0, 0, MaxNumberOfColumns * cellSize, levelConfig.numberOfRows * cellSize), false, false);
         }
         else
         {
             // The extra 1.5 cells of width leave room for the R, C and ? row buttons drawn past
             // the last column.
-            scrollPosition = GUI.BeginScrollView(new Rect(0, headerSize, rectSize.x, rectSize.y - headerSize), scrollPosition, new Rect(0, 0, (MaxNumberOfColumns + 1.5f) * cellSize, level2.numberOfRows * cellSize), false, false);
+            scrollPosition = GUI.BeginScrollView(new Rect(0, headerSize, rectSize.x, rectSize.y - headerSize), scrollPosition, new Rect(0, 0, (MaxNumberOfColumns + 1.5f) * cellSize, levelConfig.numberOfRows * cellSize), false, false);
         }
 
         if (currentMode == LevelEditorMode.Shift)
@@ -259,7 +259,7 @@ public class EditorGuiJelly : EditorGui
             ShiftButtons(cellSize);
         }
 
-        for (int y = 0; y < level2.numberOfRows; y++)
+        for (int y = 0; y < levelConfig.numberOfRows; y++)
         {
             int columnCount = GetNumberOfColumnsForRow(y);
             if (currentMode == LevelEditorMode.Shift)
@@ -268,7 +268,7 @@ public class EditorGuiJelly : EditorGui
             }
             for (int x = 0; x < columnCount; x++)
             {
-                CellConfig cell = level2.GetCell(x, y);
+                CellConfig cell = levelConfig.GetCell(x, y);
                 int left = x * cellSize;
                 int top = y * cellSize;
                 // Cache key includes item, colour, kind and mode so a change to any of them picks
@@ -377,13 +377,13 @@ public class EditorGuiJelly : EditorGui
     {
         if (GUILayout.Button("Row+"))
         {
-            level2.AddRow();
+            levelConfig.AddRow();
             save();
         }
 
         if (GUILayout.Button("Row-"))
         {
-            level2.RemoveRow();
+            levelConfig.RemoveRow();
             save();
         }
     }
@@ -398,7 +398,7 @@ public class EditorGuiJelly : EditorGui
 
     protected override int GetNumberOfColumnsForRow(int row)
     {
-        return level2.numberOfColumns;
+        return levelConfig.numberOfColumns;
     }
 
     protected override bool FixedHeight()
@@ -406,15 +406,15 @@ public class EditorGuiJelly : EditorGui
         return true;
     }
 
-    public override void OnLevelChanged(LevelConfigAbstract level1)
+    public override void OnLevelChanged(LevelConfigAbstract level)
     {
-        base.OnLevelChanged(level1);
-        level2 = level1 as LevelConfig;
+        base.OnLevelChanged(level);
+        levelConfig = level as LevelConfig;
     }
 
     public override int MaxNumberOfColumns
     {
-        get { return level2.numberOfColumns; }
+        get { return levelConfig.numberOfColumns; }
     }
 
     protected override int DrawCustomHeader()
@@ -430,7 +430,7 @@ public class EditorGuiJelly : EditorGui
     {
         if (GUI.Button(new Rect((columnCount + 0.5f) * cellSize, cellSize * (y + 0.25f), 32, 32), "R"))
         {
-            RandomizeRow(y, level2.numberOfColours);
+            RandomizeRow(y, levelConfig.numberOfColours);
             save();
         }
         if (GUI.Button(new Rect((columnCount + 1) * cellSize, cellSize * (y + 0.25f), 32, 32), "C"))
@@ -452,9 +452,9 @@ public class EditorGuiJelly : EditorGui
     protected void TutorialEditor(Color originalColor, int y, int x, CellConfig cell, int left, int top, int cellSize)
     {
         GUI.backgroundColor = originalColor;
-        if (tutorialStep < level2.tutorial.Count && level2.tutorial[tutorialStep].rows.Count > y && level2.tutorial[tutorialStep].rows[y].cells.Count > x)
+        if (tutorialStep < levelConfig.tutorial.Count && levelConfig.tutorial[tutorialStep].rows.Count > y && levelConfig.tutorial[tutorialStep].rows[y].cells.Count > x)
         {
-            TutorialCell tutCell = level2.tutorial[tutorialStep].rows[y].cells[x];
+            TutorialCell tutCell = levelConfig.tutorial[tutorialStep].rows[y].cells[x];
             Rect tutRect;
             if (cell.isAvalable)
             {
@@ -480,8 +480,8 @@ public class EditorGuiJelly : EditorGui
 
     protected override void DrawTutorialHeader()
     {
-        if (level2.tutorial == null)
-            level2.tutorial = new List<TutorialStep>();
+        if (levelConfig.tutorial == null)
+            levelConfig.tutorial = new List<TutorialStep>();
 
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("+"))
@@ -505,19 +505,19 @@ public class EditorGuiJelly : EditorGui
                 }
                 step.rows.Add(row);
             }
-            level2.tutorial.Add(step);
+            levelConfig.tutorial.Add(step);
         }
 
-        if (GUILayout.Button("-") && level2.tutorial.Count > 0)
+        if (GUILayout.Button("-") && levelConfig.tutorial.Count > 0)
         {
-            level2.tutorial.RemoveAt(level2.tutorial.Count - 1);
+            levelConfig.tutorial.RemoveAt(levelConfig.tutorial.Count - 1);
         }
 
         // Names are rebuilt only when the step count changes, labelled 1 to N.
-        if (tutorialNames == null || tutorialNames.Length != level2.tutorial.Count)
+        if (tutorialNames == null || tutorialNames.Length != levelConfig.tutorial.Count)
         {
-            tutorialNames = new string[level2.tutorial.Count];
-            for (int i = 0; i < level2.tutorial.Count; i++)
+            tutorialNames = new string[levelConfig.tutorial.Count];
+            for (int i = 0; i < levelConfig.tutorial.Count; i++)
             {
                 tutorialNames[i] = string.Format("{0}", i + 1);
             }

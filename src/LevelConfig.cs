@@ -299,13 +299,13 @@ public class LevelConfig : LevelConfigBoard {
 	
 	//MANUAL
 	public string GetItemCountDescription(ItemCount item) {
-		int tg = item.Count;
+		int targetCount = item.Count;
 		// A negative Count means "all of this kind on the start board": the target is recounted
 		// from every cell whose start item and colour fit. For example, Count -1 with 5 fitting
 		// cells gives "5 [sprite] ...".
-		if (tg < 0)
+		if (targetCount < 0)
 		{
-			tg = 0;
+			targetCount = 0;
 			for (int x = 0; x < numberOfColumns; x++)
 			{
 				for (int y = 0; y < numberOfRows; y++)
@@ -313,7 +313,7 @@ public class LevelConfig : LevelConfigBoard {
 					CellConfig cell = GetCell(x, y);
 					if (CandyHelper.Fit(item, cell.startItem, cell.startColor))
 					{
-						tg++;
+						targetCount++;
 					}
 				}
 			}
@@ -322,15 +322,15 @@ public class LevelConfig : LevelConfigBoard {
 		{
 			case ItemKind.None: {
 				string sprite = "[" + GameLogic.GetSprite(item.ItemKind, item.Color) + "]";
-				return tg + " " + sprite + " " + Localization.Get("ItemKind" + item.ItemKind);
+				return targetCount + " " + sprite + " " + Localization.Get("ItemKind" + item.ItemKind);
 			}
 			case ItemKind.Normal: {
 				string sprite = "[" + GameLogic.GetSprite(item.ItemKind, item.Color) + "]";
-				return tg + " " + sprite + " " + LanguageUtils.GetUnits(tg, "ItemKind" + item.ItemKind + item.Color);
+				return targetCount + " " + sprite + " " + LanguageUtils.GetUnits(targetCount, "ItemKind" + item.ItemKind + item.Color);
 			}
 			default: {
 				string sprite = "[" + GameLogic.GetSprite(item.ItemKind, item.Color) + "]";
-				return tg + " " + sprite + " " + LanguageUtils.GetUnits(tg, "ItemKind" + item.ItemKind);
+				return targetCount + " " + sprite + " " + LanguageUtils.GetUnits(targetCount, "ItemKind" + item.ItemKind);
 			}
 		}
 	}

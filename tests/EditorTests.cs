@@ -133,8 +133,8 @@ public class EditorTests : IDisposable
     {
         Edit("click Chocolate", "cell 0,0");
         Assert.Equal(ItemKind.Chocolate, Saved().GetCell(0, 0).startItem);
-        Program.editor.editor.level2.GetCell(1, 0).cellKind = CellKind.Chocolate;
-        Program.editor.editor.level2.GetCell(2, 0).chocolate = true;
+        Program.editor.editor.levelConfig.GetCell(1, 0).cellKind = CellKind.Chocolate;
+        Program.editor.editor.levelConfig.GetCell(2, 0).chocolate = true;
         Edit("cell 1,0", "cell 2,0");
         Assert.Equal(CellKind.Normal, Saved().GetCell(1, 0).cellKind);
         Assert.False(Saved().GetCell(2, 0).chocolate);
