@@ -370,13 +370,8 @@ public class GameLogic : GameLogicAbstract
             // The local list shadows the cells field, so the grid is read through this.cells
             // below.
             var cells = new List<Cell>();
-            Cell[,] ce1 = this.cells;
-            int x1 = ce1.GetLength(0);
-            int x2 = ce1.GetLength(1);
-            for (int i1 = 0; i1 < x1; i1++)
-            for (var column = 0; column < x2; column++)
+            foreach (var cell in this.cells)
             {
-                var cell = ce1[i1, column];
                 if (cell.CanShuffle())
                 {
                     var c = cell.candy;
@@ -416,13 +411,8 @@ public class GameLogic : GameLogicAbstract
             if (candyHints.Count > 0)
             {
                 success = true;
-                Cell[,] ce = this.cells;
-                int row = ce.GetLength(0);
-                int col = ce.GetLength(1);
-                for (int y = 0; y < row; y++)
-                for (int column = 0; column < col; column++)
+                foreach (Cell cell in this.cells)
                 {
-                    Cell cell = ce[y, column];
                     if (cell.candy != null && !CandyHelper.IsMultiCellCandy(cell.candy.GetKind()))
                     {
                         // Runs only for the accepted arrangement, so rejected attempts are never
@@ -447,13 +437,8 @@ public class GameLogic : GameLogicAbstract
         while (true)
         {
             var ready = true;
-            Cell[,] ce1 = this.cells;
-            int x1 = ce1.GetLength(0);
-            int x2 = ce1.GetLength(1);
-            for (int i1 = 0; i1 < x1; i1++)
-            for (var column = 0; column < x2; column++)
+            foreach (var cell in this.cells)
             {
-                var cell = ce1[i1, column];
                 ready &= cell.candy == null || cell.candy.Ready;
             }
 
@@ -503,13 +488,8 @@ public class GameLogic : GameLogicAbstract
         CancelHint();
         moves++;
         ResetHintTimer();
-        Cell[,] ce = cells;
-        int row = ce.GetLength(0);
-        int col = ce.GetLength(1);
-        for (int i = 0; i < row; i++)
-        for (int column = 0; column < col; column++)
+        foreach (Cell cell in cells)
         {
-            Cell cell = ce[i, column];
             if (cell.candy != null)
                 cell.candy.AfterMove();
         }
@@ -1029,13 +1009,8 @@ public class GameLogic : GameLogicAbstract
             for (int i = 0; i < 5; i++)
             {
                 List<NormalCandy> possibleCandies = new List<NormalCandy>();
-                Cell[,] ce = The.gameLogic.cells;
-                int row = ce.GetLength(0);
-                int col = ce.GetLength(1);
-                for (int y = 0; y < row; y++)
-                for (int x = 0; x < col; x++)
+                foreach (Cell cell in The.gameLogic.cells)
                 {
-                    Cell cell = ce[y, x];
                     if (cell.IsVisible())
                     {
                         NormalCandy candy = cell.candy as NormalCandy;
@@ -2244,13 +2219,8 @@ public class GameLogic : GameLogicAbstract
         Unlock();
 
         List<NormalCandy> possibleCandies = new List<NormalCandy>();
-        Cell[,] ce = The.gameLogic.cells;
-        int row = ce.GetLength(0);
-        int col = ce.GetLength(1);
-        for (int y = 0; y < row; y++)
-        for (int x = 0; x < col; x++)
+        foreach (Cell cell in The.gameLogic.cells)
         {
-            Cell cell = ce[y, x];
             NormalCandy candy = cell.candy as NormalCandy;
             if (candy != null && candy.GetBurnEffect() == BurnEffect.None && cell.IsVisible())
             {
