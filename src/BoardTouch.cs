@@ -8,9 +8,7 @@ public class BoardTouch
 	public static void ManualUpdate ()
 	{
 		if (Input.GetMouseButtonDown (0)) {
-			Vector3 mouse = new Vector3 (Camera.main.ScreenToWorldPoint (Input.mousePosition).x,
-                      Camera.main.ScreenToWorldPoint (Input.mousePosition).y,
-                      Camera.main.ScreenToWorldPoint (Input.mousePosition).z);
+			Vector3 mouse = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			
 			Cell nearestTarget = null;
 			float minDistance = float.MaxValue;

@@ -77,8 +77,7 @@ public class EditorGuiJelly : EditorGui
         var t = prefabs.GetEditorTexture(kind, color, false);
         if (t != null) return t;
         var prefab = prefabs.GetPrefab(kind, color, false);
-        var tex = GetTexture(() => prefab, string.Format("{0}x{1}", kind, color));
-        return tex;
+        return GetTexture(() => prefab, string.Format("{0}x{1}", kind, color));
     }
 
     /// <summary>

@@ -797,8 +797,7 @@ public class GameLogic : GameLogicAbstract
 
     private static List<CandyObject> GetRandomHint(List<List<CandyObject>> hints)
     {
-        var randomHint = hints[UnityEngine.Random.Range(0, hints.Count)];
-        return randomHint;
+        return hints[UnityEngine.Random.Range(0, hints.Count)];
     }
 
     /// <summary>

@@ -35,15 +35,14 @@ public class Minimap : MinimapAbstract {
 			int numRows = levelConfig.numberOfRows;
 			// Centers boards smaller than 9x9 at 26 units per cell; 7 columns shift the panel
 			// (9-7)*26/2 = 26 right. The shift is added, so it must run only once.
-			GetMapPanel().transform.localPosition += new Vector3 ((9 - numCols)*26/2.0f, -(9 - numRows)*26/2.0f, 0.0f );
+			GetMapPanel().transform.localPosition += new Vector3 ((9 - numCols)*CellConfigSprite.CellSize/2.0f, -(9 - numRows)*CellConfigSprite.CellSize/2.0f, 0.0f );
 
 			for (int column = 0; column < numCols; column++) {
 				for (int row = 0; row < numRows; row++) {
 					// Config rows are indexed by row first, then column.
 					CellConfig cellConfig = levelConfig.rows [row].cells [column];
 					if (cellConfig.isAvalable) {
-						CellConfigSprite cell = null;
-						cell = GetCell(column, row);
+						CellConfigSprite cell = GetCell(column, row);
 						
 						if (cell == null) {
 							cell = NGUITools.AddChild(GetMapPanel (), spritePrefab.gameObject).GetComponent <CellConfigSprite>();
