@@ -35,7 +35,7 @@ public class CustomPrice: RequestDecoder<CustomPrice>
             // Enum.Parse; SerializeJson encodes them the same way.
             string originProductIdStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("originProductId"));
             if(originProductIdStr != string.Empty)
-                result.originProductId = (PurchaseKind) Enum.Parse(typeof(PurchaseKind), originProductIdStr);
+                result.originProductId = (PurchaseKind) (int) Enum.Parse(typeof(PurchaseKind), originProductIdStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
@@ -44,7 +44,7 @@ public class CustomPrice: RequestDecoder<CustomPrice>
         {
             string targetProductIdStr = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("targetProductId"));
             if(targetProductIdStr != string.Empty)
-                result.targetProductId = (PurchaseKind) Enum.Parse(typeof(PurchaseKind), targetProductIdStr);
+                result.targetProductId = (PurchaseKind) (int) Enum.Parse(typeof(PurchaseKind), targetProductIdStr);
         } catch(Exception e) {
             Debug.LogError("Enum parse error " + e);
         }
