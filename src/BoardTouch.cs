@@ -13,27 +13,19 @@ public class BoardTouch
 			Cell nearestTarget = null;
 			float minDistance = float.MaxValue;
 			
-			Cell targetCell = null;
-			Cell[,] cells = The.gameLogic.cells;
-
-			int rowCount = cells.GetLength (0);
-            int columnCount = cells.GetLength (1);
-			for (int i = 0; i < rowCount; i++) {
-				for (int j = 0; j < columnCount; j++) {
-					targetCell = cells[i,j];
+			foreach (Cell targetCell in The.gameLogic.cells) {
+			
+				// Only candies that can start a chain are candidates, so empty cells are
+				// skipped.
+				if (targetCell.candy != null && Chain.CanStartChain(targetCell.candy))
+				{
+					Vector3 coord = The.gameLogic.CandiesHolder.TransformPoint(targetCell.localPosition);
+					float distance = Vector2.Distance(coord, mouse);
 				
-					// Only candies that can start a chain are candidates, so empty cells are
-					// skipped.
-					if (targetCell.candy != null && Chain.CanStartChain(targetCell.candy))
+					if (distance < minDistance)
 					{
-						Vector3 coord = The.gameLogic.CandiesHolder.TransformPoint(targetCell.localPosition);
-						float distance = Vector2.Distance(coord, mouse);
-					
-						if (distance < minDistance)
-						{
-							minDistance = distance;
-							nearestTarget = targetCell;
-						}
+						minDistance = distance;
+						nearestTarget = targetCell;
 					}
 				}
 			}
